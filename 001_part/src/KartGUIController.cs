@@ -284,7 +284,7 @@ public class KartGUIController : MonoBehaviour
             }
         }
         //GUI pickup item
-        if (currentpickup != Item.None)
+        if (currentpickup != Item.NULL)
         {
             switch (currentpickup)
             {
@@ -351,7 +351,7 @@ public class KartGUIController : MonoBehaviour
         }
 
         //GUI tier item
-        if (currenttierpickup != Item.None)
+        if (currenttierpickup != Item.NULL)
         {
             switch (currenttierpickup)
             {

@@ -151,7 +151,6 @@ public class MenuController : MonoBehaviour{
 	}
 	
 	void lightBreaker(string dimmer){	//this is the stupidest way to do this
-		if(dimmer=="notADangThingHasThisName"){
 			for(int i=0; i<lightNames.Length; i++){
 				if(dimmer == lightNames[i]){
 					GameObject.Find(lightNames[i]).GetComponent<Light>().intensity=0.3f;
@@ -159,7 +158,6 @@ public class MenuController : MonoBehaviour{
 					GameObject.Find(lightNames[i]).GetComponent<Light>().intensity=0f;
 				}
 			}
-		}
 	}
 	
 	void cameraChanger(Camera champCam){

@@ -444,7 +444,7 @@ public class OnlineController : MonoBehaviour {
 					return;
 				}
 				for (int q = 0; q < daKartModelSet.childCount; q++){
-					if (daKartModelSet.GetChild(q).name == "Player/headlight"){
+					if (daKartModelSet.GetChild(q).name == "headlight"){
 						daKartModelSet.GetChild(q).GetComponent<Light>().enabled = true;
 					}
 				}

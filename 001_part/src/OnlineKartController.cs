@@ -166,7 +166,7 @@ public class OnlineKartController : MonoBehaviour {
 				//START Normal Turn_Right or Normal Turn_Left animation sync
 				//Normal Turn_Right animation
 				if (Cmd.Turn > 0.1f) {
-					if(Transformation.Mode == KartMode.Normal){
+					if(Transformation.Mode == KartMode.Kart){
 						//tell anim for this kart to play normal turn right animation
 						anim.CrossFade(kartName + "_NormalTurn_Right");
 						SyncAnimation ( "NormalTurn_Right" );
@@ -175,13 +175,13 @@ public class OnlineKartController : MonoBehaviour {
 
 				//Normal Turn_Left animation
 				else if (Cmd.Turn < -0.1f) {
-					if(Transformation.Mode == KartMode.Normal){
+					if(Transformation.Mode == KartMode.Kart){
 						//tell anim for this kart to play normal turn left animation
 						anim.CrossFade(kartName + "_NormalTurn_Left");
 						SyncAnimation ( "NormalTurn_Left" );
 					}
 				} else {
-					if(Transformation.Mode == KartMode.Normal){
+					if(Transformation.Mode == KartMode.Kart){
 						//tell anim for this kart to play idol animation
 						anim.CrossFade(kartName + "_IdleKart");
 						SyncAnimation ( "IdleKart" );

@@ -207,7 +207,7 @@ public class OnlineKartGUIController : MonoBehaviour {
 			float baseWindow = GetComponent<OnlineKartItemsController>().GetCooldownTime();
 			float divideWindow = baseWindow / 31;
 			
-			if (daPickup != Item.None)
+			if (daPickup != Item.NULL)
 			{
 				switch(daPickup)
 				{
@@ -277,7 +277,7 @@ public class OnlineKartGUIController : MonoBehaviour {
 			}
 			
 			/*Tiering*/
-			if (tierT != Item.None)
+			if (tierT != Item.NULL)
 			{
 				switch(tierT)
 				{

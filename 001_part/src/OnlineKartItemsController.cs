@@ -576,7 +576,7 @@ public class OnlineKartItemsController : MonoBehaviour
 			kartStatus.BankLeaves();
 		}
 		
-		if (other.gameObject.name == "Caltrops" && !shieldEnabled && GetComponent<KartTransformation>().Mode == KartTransformation.transformationModes.Normal)
+		if (other.gameObject.name == "Caltrops" && !shieldEnabled && GetComponent<KartTransformation>().Mode == KartMode.Kart)
 		{
 			if (other.GetComponent<Caltrops>().GetSender() == this.gameObject)
 			{

@@ -158,7 +158,6 @@ public class OnlineMenuController : MonoBehaviour {
 	
 	void lightBreaker(string dimmer){
 		
-		if(dimmer == "notADangThingHasThisName"){
 			for(int x= 0; x < lightNames.Length; x++){
 				if(dimmer == lightNames[x]){
 					GameObject.Find(lightNames[x]).GetComponent<Light>().intensity = 0.3f;
@@ -166,7 +165,6 @@ public class OnlineMenuController : MonoBehaviour {
 					GameObject.Find(lightNames[x]).GetComponent<Light>().intensity = 0f;
 				}
 			}
-		}
 		
 	}
 

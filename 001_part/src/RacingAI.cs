@@ -1079,7 +1079,7 @@ public class RacingAI : MonoBehaviour
             inAcidRain = true;
             acidCollider = other;
         }
-        if (other.gameObject.name == "FlameThrower" && inFlameThrower == false)
+        if (other.gameObject.name == "Flamethrower" && inFlameThrower == false)
         {
             flameTimer = flameSecPerHit;
             inFlameThrower = true;
@@ -1137,7 +1137,7 @@ public class RacingAI : MonoBehaviour
         {
             inAcidRain = false;
         }
-        if (other.gameObject.name == "FlameThrower")
+        if (other.gameObject.name == "Flamethrower")
         {
             inFlameThrower = false;
         }
@@ -1235,6 +1235,7 @@ public class RacingAI : MonoBehaviour
         }
         hasLeaf = false;
         findingBank = false;
+        UpgradeTieredWeapon(bankedLeaves);
     }
 
     void UseItem()

@@ -1,0 +1,15 @@
+// Plain stand-in for the Unity engine (no Unity here): Keyframe, one time/value key of an AnimationCurve.
+namespace UnityEngine
+{
+	public struct Keyframe
+	{
+		public Keyframe (float time, float value)
+		{
+			this.time = time;
+			this.value = value;
+		}
+
+		public float time { get; set; }
+		public float value { get; set; }
+	}
+}
