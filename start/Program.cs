@@ -146,6 +146,7 @@ public class Host
 		Camera cam = ViewCamera(go.transform.position);
 		if (cam == null) { Say("no camera is on"); return; }
 		Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+		if (p.z <= 0 || p.x < 0 || p.y < 0 || p.x > current.screenWidth || p.y > current.screenHeight) { Say(name + " is not on the screen"); return; }
 		Input.SetMouse(new Vector3(p.x, p.y, 0f), click);
 		Frames(1);
 	}
@@ -154,10 +155,10 @@ public class Host
 	{
 		GuiRecord target = null;
 		foreach (GuiRecord b in current.gui.Where(r => r.kind == "Button"))
-			if (b.text == text || current.gui.Any(l => l.kind != "Button" && l.text == text && l.rect.Equals(b.rect))) { target = b; break; }
+			if (b.text == text || (b.texture != null && b.texture.name == text) || current.gui.Any(l => l.kind != "Button" && l.text == text && l.rect.Equals(b.rect))) { target = b; break; }
 		if (target == null) { Say("no control " + text + " on the screen"); return; }
 		current.guiClick = new Vector3(target.rect.x + target.rect.width / 2, target.rect.y + target.rect.height / 2, 0f);
-		Frames(1);
+		Frames(2);
 	}
 
 	void TypeText (string arg)
@@ -191,7 +192,7 @@ public class Host
 		foreach (Camera cam in current.ActiveComponents(typeof(Camera)).Cast<Camera>())
 			if (cam.enabled) Say("camera: " + cam.name);
 		foreach (GuiRecord r in current.gui)
-			Say(string.Format(CultureInfo.InvariantCulture, "gui {0} [{1:0},{2:0} {3:0}x{4:0}] {5}", r.kind, r.rect.x, r.rect.y, r.rect.width, r.rect.height, (r.text ?? "").Replace("\n", "\\n")));
+			Say(string.Format(CultureInfo.InvariantCulture, "gui {0} [{1:0},{2:0} {3:0}x{4:0}] {5}", r.kind, r.rect.x, r.rect.y, r.rect.width, r.rect.height, (r.text ?? "").Replace("\n", "\\n") + (r.kind == "Button" && r.texture != null ? "[" + r.texture.name + "]" : "")));
 		List<string> huds = current.ActiveComponents(typeof(GUITexture)).Cast<GUITexture>().Where(g => g.enabled).Select(g => g.name).ToList();
 		if (huds.Count > 0) Say("hud: " + string.Join(" ", huds));
 		List<string> sounds = current.ActiveComponents(typeof(AudioSource)).Cast<AudioSource>().Where(a => a.isPlaying).Select(a => a.name + (a.clip != null ? ":" + a.clip.name : "")).ToList();

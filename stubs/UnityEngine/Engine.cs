@@ -126,7 +126,7 @@ namespace UnityEngine
 			Messages.Call(mb, "Awake", null, false);
 		}
 
-		internal IEnumerable<Component> ActiveComponents (Type type)
+		public IEnumerable<Component> ActiveComponents (Type type)
 		{
 			foreach (GameObject go in objects.ToList())
 				if (go.activeInHierarchy)
@@ -134,13 +134,13 @@ namespace UnityEngine
 						if (type.IsInstanceOfType(c) && !c.destroyed) yield return c;
 		}
 
-		List<MonoBehaviour> Running ()
+		List<MonoBehaviour> Running (bool startedOnly = false)
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
 			foreach (GameObject go in objects.ToList())
 				if (go.activeInHierarchy)
 					foreach (Component c in go.components)
-						if (c is MonoBehaviour && ((MonoBehaviour)c).enabled && !c.destroyed && ((MonoBehaviour)c).awoken)
+						if (c is MonoBehaviour && ((MonoBehaviour)c).enabled && !c.destroyed && ((MonoBehaviour)c).awoken && (((MonoBehaviour)c).started || !startedOnly))
 							list.Add((MonoBehaviour)c);
 			return list;
 		}
@@ -160,27 +160,31 @@ namespace UnityEngine
 			deltaTime = frameLength * timeScale;
 			time += deltaTime;
 
-			foreach (MonoBehaviour mb in Running())
-				if (!mb.started && !mb.destroyed && mb.enabled) {
-					mb.started = true;
-					Messages.Call(mb, "Start", null, false);
-				}
+			// Start runs before a behaviour's first update, also for those made by another's Start.
+			for (bool more = true; more; ) {
+				more = false;
+				foreach (MonoBehaviour mb in Running())
+					if (!mb.started && !mb.destroyed && mb.enabled) {
+						mb.started = more = true;
+						Messages.Call(mb, "Start", null, false);
+					}
+			}
 
 			fixedAccumulator += deltaTime;
 			while (fixedAccumulator >= fixedDeltaTime - 1e-6f) {
 				fixedAccumulator -= fixedDeltaTime;
 				inFixedStep = true;
-				Broadcast(Running(), "FixedUpdate");
+				Broadcast(Running(true), "FixedUpdate");
 				PhysicsStep();
 				inFixedStep = false;
 			}
 
-			Broadcast(Running(), "Update");
+			Broadcast(Running(true), "Update");
 			RunScheduled();
-			Broadcast(Running(), "LateUpdate");
+			Broadcast(Running(true), "LateUpdate");
 			NetworkUpdate();
 			GuiBegin();
-			Broadcast(Running(), "OnGUI");
+			Broadcast(Running(true), "OnGUI");
 			GuiEnd();
 			InputEndFrame();
 

@@ -44,6 +44,11 @@ namespace UnityEngine
 			guiFocusDrawn = null;
 		}
 
+		partial void LevelCleared ()
+		{
+			gui.Clear();
+		}
+
 		partial void GuiEnd ()
 		{
 			guiClick = null;
@@ -106,7 +111,7 @@ namespace UnityEngine
 		public static bool Button (Rect position, string text, GUIStyle style)
 		{
 			Engine e = Engine.Current;
-			GuiRecord r = e.RecordGui("Button", position, text, null);
+			GuiRecord r = e.RecordGui("Button", position, text, style != null ? style.normal.background : null);
 			if (e.guiClick == null || !r.rect.Contains(e.guiClick.Value)) return false;
 			e.guiClick = null;
 			return true;
