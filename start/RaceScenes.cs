@@ -67,7 +67,6 @@ static class RaceScenes
 	// The tutorial's prompts (hidden until TutorialController shows them) and an already started kart on a ground.
 	public static void Tutorial ()
 	{
-		Build.Persistent();
 		TutorialController tutorial = new GameObject("TutorialController").AddComponent<TutorialController>();
 		foreach (string name in prompts) {
 			GUITexture prompt = Build.Hud(name);
@@ -79,7 +78,7 @@ static class RaceScenes
 		Prefabs.TutorialKart(start, Prefabs.Items());
 	}
 
-	// An offline level: OfflineController instantiates the player's kart at start, five AI karts wait behind it.
+	// An offline level: OfflineController instantiates the player's kart at start, five AI karts wait around it.
 	static void Offline (Vector3 start)
 	{
 		Build.Persistent();
@@ -104,6 +103,7 @@ static class RaceScenes
 
 	// An online level: OnlineController network-instantiates each player's kart at its start point, each standing on a
 	// pad half a unit below it; the pads stand over one ground under all of them, whose top lies below the lowest pad.
+	// The way points, spawners, leaves, bank and pool lie on that ground around player 0's start.
 	static void Online (Vector3[] starts, string bankNodeTag)
 	{
 		Build.Persistent();
@@ -136,7 +136,8 @@ static class RaceScenes
 			Build.Obj(nodeTag + i, null, centre + Around(i * 45f, 250f), nodeTag);
 
 		for (int i = 1; i <= 4; i++) {
-			GameObject spawn = Build.Obj("ItemSpawner" + i, null, centre + Around(i * 90f - 45f, 120f) + Vector3.up, "ItemSpawn");
+			Vector3 place = centre + Around(i * 90f - 45f, 120f) + Vector3.up;
+			GameObject spawn = Build.Obj("ItemSpawner" + i, null, place, "ItemSpawn");
 			Build.Box(spawn, new Vector3(6f, 6f, 6f), true);
 			if (online) {
 				spawn.AddComponent<NetworkView>();
@@ -153,14 +154,16 @@ static class RaceScenes
 		}
 
 		for (int i = 0; i < 3; i++)
-			Build.Box(Build.Obj("Health Leaf", null, centre + Around(i * 120f + 30f, 60f) + Vector3.up), new Vector3(4f, 4f, 4f), true);
+			Build.Box(Build.Obj("Health Leaf", null, centre + Around(i * 120f + 30f, 60f) + Vector3.up), new Vector3(4f, 4f, 4f),
+				true);
 
 		GameObject bank = Build.Obj("Bank", null, centre + Around(45f, 250f), "Bank");
 		Build.Box(bank, new Vector3(12f, 12f, 12f), true);
 		bank.AddComponent<MovingBank>();
 		bank.AddComponent<FloatingBankFun>();
 
-		// The pool, 150 units ahead of the start, reaches 8 units up, over a kart's camera; the air above it turns the fog back.
+		// The pool, 150 units ahead of the start, reaches 8 units up, over a kart's camera; the air above it turns the
+		// fog back.
 		GameObject overlay = Build.Hud("WaterOverlay").gameObject;
 		GameObject bubbles = Build.Obj("WaterBubbles", null, centre + new Vector3(0f, 4f, 150f));
 		bubbles.AddComponent<ParticleSystem>();

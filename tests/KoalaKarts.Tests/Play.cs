@@ -1,0 +1,39 @@
+// Test helpers: a game run through the start program's host, as a player types it.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+static class Play
+{
+	// Runs the commands one a line and gives back what they printed.
+	public static string Do (this Host host, params string[] commands)
+	{
+		return string.Concat(commands.Select(c => host.Do(c)));
+	}
+
+	// The single-player menus from the title screen to the start of an offline race, countdown included.
+	public static Host OfflineRace (string koala = "Kathy", string kart = "Buggy", string item = "Item_BoomBang", string stage = "Stage_Skyscraper")
+	{
+		Host host = new Host();
+		host.Do("seed 1", "click Start_Play", "click SP_Single", "click " + koala, "click Char_Next", "click " + kart, "click Kart_Next",
+			"click " + item, "click Item_Next", "click " + stage, "click Stage_Next", "wait 6");
+		return host;
+	}
+
+	public static T Get<T> (string name) where T : Component
+	{
+		return GameObject.Find(name).GetComponent<T>();
+	}
+
+	public static bool HudOn (string name)
+	{
+		return Get<GUITexture>(name).enabled;
+	}
+
+	public static bool Shows (this Host host, string text)
+	{
+		return host.current.gui.Any(r => r.text != null && r.text.Contains(text));
+	}
+}
