@@ -271,7 +271,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<object, object> pair in map.ToList())
 				if (pair.Key is Component) Serializer.CopyFields((Component)pair.Key, (Component)pair.Value, map);
 			copy.transform.localPos = position;
-			copy.transform.localRot = rotation;
+			copy.transform.localRot = Transform.Normalized(rotation);
 			if (!loading && copy.activeInHierarchy) AwakeHierarchy(copy);
 			return copy;
 		}

@@ -12,7 +12,14 @@ namespace UnityEngine
 		internal readonly List<Transform> children = new List<Transform>();
 
 		public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-		public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
+		public Quaternion localRotation { get { return localRot; } set { localRot = Normalized(value); } }
+
+		// A transform keeps only unit rotations, as Unity's does.
+		internal static Quaternion Normalized (Quaternion q)
+		{
+			float m = (float)System.Math.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			return m < 1e-6f ? Quaternion.identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
+		}
 		public Vector3 localScale { get { return localScl; } set { localScl = value; } }
 
 		internal Vector3 lossyScale {
@@ -26,7 +33,7 @@ namespace UnityEngine
 
 		public Quaternion rotation {
 			get { return parentField == null ? localRot : parentField.rotation * localRot; }
-			set { localRot = parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value; }
+			set { localRot = Normalized(parentField == null ? value : Quaternion.Inverse(parentField.rotation) * value); }
 		}
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
