@@ -38,6 +38,13 @@ static class Build
 		return new AudioClip { name = name };
 	}
 
+	// A clip for every AudioClip field of a script, named after the field (on_select_kathy, on_start_don, on_win_granny, ...).
+	public static void Clips (MonoBehaviour script)
+	{
+		foreach (System.Reflection.FieldInfo f in script.GetType().GetFields())
+			if (f.FieldType == typeof(AudioClip)) f.SetValue(script, Clip(f.Name));
+	}
+
 	public static AudioSource Audio (GameObject go)
 	{
 		return go.AddComponent<AudioSource>();

@@ -37,12 +37,7 @@ static class MenuScenes
 		menu.clickAudio = Build.Audio(host);
 		menu.clickAudio.clip = Build.Clip("click");
 		menu.voices = Build.Audio(Build.Obj("Voices", host.transform, Vector3.zero));
-		menu.on_select_kathy = Build.Clip("on_select_kathy");
-		menu.on_select_ktron = Build.Clip("on_select_ktron");
-		menu.on_select_hippy = Build.Clip("on_select_hippy");
-		menu.on_select_granny = Build.Clip("on_select_granny");
-		menu.on_select_pumpkin = Build.Clip("on_select_pumpkin");
-		menu.on_select_don = Build.Clip("on_select_don");
+		Build.Clips(menu);
 		menu.daButtonTexture = Build.Tex("daButtonTexture");
 		menu.daSkyStyle.normal.background = (Texture2D)Build.Tex("Skyscraper");
 		menu.daGraveStyle.normal.background = (Texture2D)Build.Tex("Graveyard");
@@ -65,12 +60,7 @@ static class MenuScenes
 		menu.clickAudio = Build.Audio(host);
 		menu.clickAudio.clip = Build.Clip("click");
 		menu.voices = Build.Audio(Build.Obj("Voices", host.transform, Vector3.zero));
-		menu.on_select_kathy = Build.Clip("on_select_kathy");
-		menu.on_select_ktron = Build.Clip("on_select_ktron");
-		menu.on_select_hippy = Build.Clip("on_select_hippy");
-		menu.on_select_granny = Build.Clip("on_select_granny");
-		menu.on_select_pumpkin = Build.Clip("on_select_pumpkin");
-		menu.on_select_don = Build.Clip("on_select_don");
+		Build.Clips(menu);
 		menu.daButtonTexture = Build.Tex("daButtonTexture");
 	}
 

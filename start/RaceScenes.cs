@@ -12,7 +12,6 @@ static class RaceScenes
 	static readonly string[] offlinePortraits = {"Koalatron", "Buggy"};
 	static readonly string[] onlinePortraits = {"Koalatron", "Buggy", "Kathy", "Pumpkin", "Hippy", "Granny", "Don",
 		"RoundTank", "RacerOrange", "RacerWhite", "RacerBlue", "LowTank"};
-	static readonly string[] dudes = {"kathy", "ktron", "hippie", "don", "granny", "pumpkin"};
 	// The AI karts wait abreast of the start and one far behind it, so that none runs into the player's kart at once.
 	static readonly Vector3[] aiPlaces = {new Vector3(-120f, 0f, 0f), new Vector3(-60f, 0f, 0f), new Vector3(0f, 0f, -120f),
 		new Vector3(60f, 0f, 0f), new Vector3(120f, 0f, 0f)};
@@ -90,7 +89,7 @@ static class RaceScenes
 		OfflineController offline = game.AddComponent<OfflineController>();
 		game.AddComponent<PauseMenu>();
 		offline.voices = Build.Audio(game);
-		Lines(offline, "on_start_");
+		Build.Clips(offline);
 		offline.eh0 = Build.Tex("eh0");
 		Prefabs.FillKarts(offline.Karts, items);
 		Voices();
@@ -118,7 +117,7 @@ static class RaceScenes
 		OnlineController online = game.AddComponent<OnlineController>();
 		game.AddComponent<NetworkView>();
 		online.voices = Build.Audio(game);
-		Lines(online, "on_start_");
+		Build.Clips(online);
 		online.eh0 = Build.Tex("eh0");
 		Prefabs.FillKarts(online.Karts, items);
 		new GameObject("PauseMenu").AddComponent<OnlinePauseMenu>();
@@ -220,15 +219,7 @@ static class RaceScenes
 		GameObject voices = new GameObject("voices");
 		KoalaVoices koala = voices.AddComponent<KoalaVoices>();
 		koala.voices = Build.Audio(voices);
-		Lines(koala, "on_win_");
-		Lines(koala, "on_lose_");
-	}
-
-	// One clip a character for the fields prefix + kathy, ktron, hippie, don, granny, pumpkin.
-	static void Lines (MonoBehaviour speaker, string prefix)
-	{
-		foreach (string dude in dudes)
-			speaker.GetType().GetField(prefix + dude).SetValue(speaker, Build.Clip(prefix + dude));
+		Build.Clips(koala);
 	}
 
 	// A flat solid box on the wheels' layer (10) with its top at top.
