@@ -150,7 +150,7 @@ static class Prefabs
 	{
 		GameObject ai = Build.Obj(name, null, position, "AI");
 		ai.AddComponent<Rigidbody>();
-		Build.Box(ai, kartSize, false).center = kartCenter;
+		Build.Box(ai, kartSize, false).center = new Vector3(0f, 0.5f, 0f);	// holds its origin: ChainLightning casts from there
 		ai.AddComponent<NavMeshAgent>();
 		Transform model = Build.Obj("KartModel", ai.transform, new Vector3(0f, 0.5f, 0f)).transform;
 		Build.Obj("Buggy", model, Vector3.zero, "MyKart").AddComponent<Animation>();

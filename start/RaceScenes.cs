@@ -185,7 +185,8 @@ static class RaceScenes
 		new GameObject("InGameGUI").AddComponent<InGameGIUController>().coolDown_Ready = GameObject.Find("CoolDown_Ready");
 	}
 
-	// Every HUD picture KartGUIController, OnlineKartGUIController and the two race controllers find by name.
+	// Every HUD picture KartGUIController, OnlineKartGUIController and the two race controllers find by name. The rivals'
+	// portraits start hidden: the HUD scripts only ever turn on each rival's own.
 	static void Hud (string[] portraits)
 	{
 		for (int i = 1; i <= 9; i++) Build.Hud("Points_" + i * 10);
@@ -198,7 +199,7 @@ static class RaceScenes
 				Build.Hud("LiveRed" + j + "_Enemy" + i);
 				Build.Hud("LiveGreen" + j + "_Enemy" + i);
 			}
-			foreach (string portrait in portraits) Build.Hud(portrait + i);
+			foreach (string portrait in portraits) Build.Hud(portrait + i).enabled = false;
 		}
 		for (int i = 0; i <= 3; i++) Build.Hud("HP_" + i);
 		for (int i = 0; i <= 30; i++) Build.Hud("CoolDown_" + i);

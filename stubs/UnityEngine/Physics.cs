@@ -359,10 +359,13 @@ namespace UnityEngine
 			return !c.destroyed && c.gameObject.activeInHierarchy;
 		}
 
+		// The side that moves with a rigidbody hears of the contact first.
 		void SendContact (PhysicsContact contact, string phase)
 		{
+			bool bFirst = contact.bodyA == null && contact.bodyB != null;
+			if (bFirst) Send(contact.b, contact.bodyB, contact.a, contact.bodyA, contact.trigger, -contact.normal, phase);
 			Send(contact.a, contact.bodyA, contact.b, contact.bodyB, contact.trigger, contact.normal, phase);
-			Send(contact.b, contact.bodyB, contact.a, contact.bodyA, contact.trigger, -contact.normal, phase);
+			if (!bFirst) Send(contact.b, contact.bodyB, contact.a, contact.bodyA, contact.trigger, -contact.normal, phase);
 		}
 
 		// The message goes to the scripts of the collider's object and of its rigidbody's object, if that is another.
