@@ -1,6 +1,6 @@
 // The two menu scenes, built in code as the engine would load them: blank placeholders (no art) for every object that
 // MenuController and OnlineMenuController find, light and click. Each sub-menu has its own camera, 100 units apart on x,
-// looking +Z; its click objects stand in a grid 20 units in front of it, on the left of the screen, clear of the menus'
+// looking +Z; its click objects stand in a grid 20 units in front of it, left of the screen's centre, clear of the menus'
 // GUI buttons, spaced so that none hides another from its camera.
 using UnityEngine;
 
@@ -79,7 +79,7 @@ static class MenuScenes
 		Camera camera = Build.Obj(cameraName, null, origin).AddComponent<Camera>();
 		string[] names = Join(animated, plain);
 		for (int i = 0; i < names.Length; i++) {
-			GameObject go = Build.Obj(names[i], null, origin + new Vector3(-16f + 3f * (i % 4), 6f - 3f * (i / 4), 20f));
+			GameObject go = Build.Obj(names[i], null, origin + new Vector3(-12f + 3f * (i % 4), 6f - 3f * (i / 4), 20f));
 			Build.Box(go, Vector3.one, false);
 			if (i < animated.Length) go.AddComponent<Animator>();
 		}
