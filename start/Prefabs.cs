@@ -150,7 +150,7 @@ static class Prefabs
 	{
 		GameObject ai = Build.Obj(name, null, position, "AI");
 		ai.AddComponent<Rigidbody>();
-		Build.Box(ai, kartSize, false).center = new Vector3(0f, 0.5f, 0f);	// holds its origin: ChainLightning casts from there
+		Build.Box(ai, new Vector3(3f, 2.5f, 5f), false).center = new Vector3(0f, 1f, 0f);	// holds its origin (ChainLightning casts from there), over a spawn point's height (RangARang looks there)
 		ai.AddComponent<NavMeshAgent>();
 		Transform model = Build.Obj("KartModel", ai.transform, new Vector3(0f, 0.5f, 0f)).transform;
 		Build.Obj("Buggy", model, Vector3.zero, "MyKart").AddComponent<Animation>();
@@ -185,6 +185,7 @@ static class Prefabs
 		player.AddComponent<Rigidbody>();
 		Build.Box(player, kartSize, false).center = kartCenter;
 		Transform model = Build.Obj("KartModel", player.transform, new Vector3(0f, 0.5f, 0f)).transform;
+		model.gameObject.AddComponent<Renderer>();	// the kart's look, which Illusory fades
 		Build.Obj(kartModels[s], model, Vector3.zero, "MyKart").AddComponent<Animation>();
 		Build.Obj(characterModels[c], model, new Vector3(0f, 1f, 0f)).AddComponent<Animator>();
 		Build.Obj("headlight", model, new Vector3(0f, 0.5f, 2.5f)).AddComponent<Light>().enabled = false;
