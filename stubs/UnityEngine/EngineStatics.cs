@@ -71,7 +71,7 @@ namespace UnityEngine
 			public readonly Dictionary<string, float> held = new Dictionary<string, float>();
 			public readonly HashSet<string> pressed = new HashSet<string>();
 			public Vector3 mouse;
-			public bool mouseDown, mouseClicked;
+			public bool mouseClicked;
 		}
 
 		static State S { get { return Engine.Current.input; } }
