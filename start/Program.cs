@@ -121,12 +121,6 @@ public class Host
 		}
 	}
 
-	static GameObject Named (string name)
-	{
-		GameObject go = GameObject.Find(name);
-		return go;
-	}
-
 	Camera ViewCamera (Vector3 target)
 	{
 		Camera best = null;
@@ -141,7 +135,7 @@ public class Host
 
 	void Mouse (string name, bool click)
 	{
-		GameObject go = Named(name);
+		GameObject go = GameObject.Find(name);
 		if (go == null) { Say("no object named " + name); return; }
 		Camera cam = ViewCamera(go.transform.position);
 		if (cam == null) { Say("no camera is on"); return; }
@@ -201,7 +195,7 @@ public class Host
 
 	void Show (string name)
 	{
-		GameObject go = Named(name);
+		GameObject go = GameObject.Find(name);
 		if (go == null) { Say("no object named " + name); return; }
 		Say(name + " at " + V(go.transform.position) + " rotation " + V(go.transform.rotation.eulerAngles) + " tag " + go.tag + " active " + go.active);
 		foreach (Component c in go.GetComponentsInChildren<Component>())

@@ -18,28 +18,17 @@ public class KoalaVoices : MonoBehaviour {
 	public AudioClip on_lose_pumpkin;
 	
 	public void OnWin (Character dude) {
-		switch (dude) {
-		case Character.Kathy:		voices.clip = on_win_kathy; break;
-		case Character.Koalatron:	voices.clip = on_win_ktron; break;
-		case Character.PumpkinHead:	voices.clip = on_win_pumpkin; break;
-		case Character.Greg:		voices.clip = on_win_hippie; break;
-		case Character.Granny:		voices.clip = on_win_granny; break;
-		case Character.Don:			voices.clip = on_win_don; break;
-		default: return;
-		}
-		voices.Play();
+		Say(dude, on_win_kathy, on_win_ktron, on_win_pumpkin, on_win_hippie, on_win_granny, on_win_don);
 	}
 	
 	public void OnLose (Character dude) {
-		switch (dude) {
-		case Character.Kathy:		voices.clip = on_lose_kathy; break;
-		case Character.Koalatron:	voices.clip = on_lose_ktron; break;
-		case Character.PumpkinHead:	voices.clip = on_lose_pumpkin; break;
-		case Character.Greg:		voices.clip = on_lose_hippie; break;
-		case Character.Granny:		voices.clip = on_lose_granny; break;
-		case Character.Don:			voices.clip = on_lose_don; break;
-		default: return;
-		}
+		Say(dude, on_lose_kathy, on_lose_ktron, on_lose_pumpkin, on_lose_hippie, on_lose_granny, on_lose_don);
+	}
+	
+	// lines in the order of the Character enum, Kathy first; NULL says nothing
+	void Say (Character dude, params AudioClip[] lines) {
+		if (dude == Character.NULL) return;
+		voices.clip = lines[(int)dude - 1];
 		voices.Play();
 	}
 }

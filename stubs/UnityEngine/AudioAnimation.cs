@@ -46,18 +46,16 @@ namespace UnityEngine
 
 	public class AudioClip : Object { }
 
-	// A sound plays from Play until Stop; playCount counts the Play calls.
+	// A sound plays from Play until Stop.
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
 
 		public bool isPlaying { get; private set; }
-		public int playCount { get; private set; }
 
 		public void Play ()
 		{
 			isPlaying = true;
-			playCount++;
 		}
 
 		public void Stop ()

@@ -131,17 +131,7 @@ namespace UnityEngine
 
 		public static GameObject Find (string name)
 		{
-			Engine engine = Engine.Current;
-			if (name.Contains("/")) {
-				string[] path = name.TrimStart('/').Split('/');
-				foreach (GameObject go in engine.objects)
-					if (go.transform.parent == null && go.name == path[0] && go.activeInHierarchy) {
-						Transform t = go.transform.Find(string.Join("/", path.Skip(1)));
-						if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-					}
-				return null;
-			}
-			foreach (GameObject go in engine.objects)
+			foreach (GameObject go in Engine.Current.objects)
 				if (go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}

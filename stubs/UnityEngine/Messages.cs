@@ -43,9 +43,7 @@ namespace UnityEngine
 		internal static object Invoke (object target, MethodInfo m, object[] args)
 		{
 			try {
-				object result = m.Invoke(target, args);
-				if (result is IEnumerator && target is MonoBehaviour) ((MonoBehaviour)target).StartCoroutine((IEnumerator)result);
-				return result;
+				return m.Invoke(target, args);
 			} catch (TargetInvocationException e) {
 				Engine.Current.Log(Describe(e.InnerException));
 				return null;

@@ -135,7 +135,6 @@ namespace UnityEngine
 			engine.netServer = server;
 			engine.netPlayer = new NetworkPlayer(server.netNextPlayer++);
 			server.netClients.Add(engine);
-			engine.NetPost(server, NetMessage.Call("OnPlayerConnected", engine.netPlayer, true));
 			engine.NetPost(engine, NetMessage.Call("OnConnectedToServer", null, false));
 			foreach (NetMessage buffered in server.netBuffer)
 				engine.NetPost(engine, buffered);

@@ -28,11 +28,6 @@ namespace UnityEngine
 		{
 			if (pending != null) pixels = (Color[])pending.Clone();
 		}
-
-		public Color[] GetPixels ()
-		{
-			return pixels == null ? new Color[width * height] : (Color[])pixels.Clone();
-		}
 	}
 
 	public class Shader : Object
@@ -112,11 +107,6 @@ namespace UnityEngine
 		public void SetPosition (int index, Vector3 position)
 		{
 			positions[index] = position;
-		}
-
-		public Vector3 GetPosition (int index)
-		{
-			return positions[index];
 		}
 	}
 
