@@ -180,6 +180,12 @@ public class OnlineItemSpawner : MonoBehaviour {
 		case "LeafScreen":
 			currentItem = Item.LeafScreen;
 			break;
+		case "Illusory":
+			currentItem = Item.Illusory;
+			break;
+		case "FreezeBlast":
+			currentItem = Item.FreezeBlast;
+			break;
 		default:
 			break;
 	}

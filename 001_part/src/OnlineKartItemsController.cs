@@ -723,6 +723,8 @@ public class OnlineKartItemsController : MonoBehaviour
 			case "ItemPulse": CurrentItem = Item.ItemPulse; break;
 			case "ChainLightning": CurrentItem = Item.ChainLightning; break;
 			case "LeafScreen": CurrentItem = Item.LeafScreen; break;
+			case "Illusory": CurrentItem = Item.Illusory; break;
+			case "FreezeBlast": CurrentItem = Item.FreezeBlast; break;
 			}
 		}
 	}

@@ -123,6 +123,21 @@ public class OnlineRaceTests
 			GameObject.Find("AcidRain") != null), 1, 2);
 	}
 
+	// Issue 12: with three players the third item spawner holds a freeze blast (seed 1); the name the host sends must give
+	// it back on every machine.
+	[Fact]
+	public void FreezeBlastBoxGivesTheGuestItsPickup_HeldAndUsedOnEveryMachine ()
+	{
+		Host host = Online.Race(third: true);
+		host.Do("frames 2");
+		Online.Place(host, 1, GameObject.Find("ItemSpawner3").transform.position - Vector3.up);
+		Online.OnEach(host, () => Assert.Equal(Item.FreezeBlast, Online.Kart(1).GetComponent<OnlineKartItemsController>().CurrentItem), 1, 3, 2);
+		Assert.True(Play.HudOn("Pickup_FreezeBlast"));
+		host.Do("peer 2", "tap Use Found Weapon", "frames 2");
+		Online.OnEach(host, () => Assert.True(Online.Kart(1).GetComponent<OnlineKartItemsController>().CurrentItem == Item.NULL &&
+			GameObject.Find("FreezeBlast") != null), 1, 2, 3);
+	}
+
 	// Guest's hammer, its tiered weapon, hits Hosty's kart put in front of it.
 	[Fact]
 	public void J47_HudShowsTheSameHitsOnBothMachines ()
