@@ -15,6 +15,7 @@ public class Host
 	readonly Dictionary<Engine, int> logSeen = new Dictionary<Engine, int>();
 	readonly Dictionary<Engine, string> sceneSeen = new Dictionary<Engine, string>();
 	StringBuilder output = new StringBuilder();
+	bool sceneLoaded;
 
 	static bool registered;
 
@@ -54,14 +55,16 @@ public class Host
 		Engine.Current = current;
 	}
 
-	// Runs n frames of every player, each in turn.
+	// Runs n frames of every player, each in turn; sceneLoaded tells whether the last of them loaded a scene.
 	public void Frames (int n)
 	{
-		for (int i = 0; i < n && !Quit; i++)
+		for (int i = 0; i < n && !Quit; i++) {
+			sceneLoaded = false;
 			foreach (Engine e in peers) {
 				Engine.Current = e;
-				e.Frame();
+				sceneLoaded |= e.Frame();
 			}
+		}
 		Engine.Current = current;
 	}
 
@@ -79,6 +82,7 @@ public class Host
 	public string Do (string line)
 	{
 		output = new StringBuilder();
+		sceneLoaded = false;
 		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0 || words[0].StartsWith("#")) return "";
 		string arg = words.Length > 1 ? words[1].Trim() : "";
@@ -101,6 +105,8 @@ public class Host
 		case "quit": current.quit = true; break;
 		default: Say("unknown command: " + words[0]); break;
 		}
+		// As Unity draws a new scene's first frame straight after the load, a command whose frames load one runs it.
+		if (sceneLoaded) Frames(1);
 		Report();
 		return output.ToString();
 	}

@@ -186,7 +186,8 @@ static class RaceScenes
 	}
 
 	// Every HUD picture KartGUIController, OnlineKartGUIController and the two race controllers find by name. The rivals'
-	// portraits start hidden: the HUD scripts only ever turn on each rival's own.
+	// portraits, the weapon pictures and the cooldown frames start hidden: the HUD scripts only ever turn on each rival's
+	// own, the held weapon's and, while a weapon cools down, one frame.
 	static void Hud (string[] portraits)
 	{
 		for (int i = 1; i <= 9; i++) Build.Hud("Points_" + i * 10);
@@ -202,7 +203,7 @@ static class RaceScenes
 			foreach (string portrait in portraits) Build.Hud(portrait + i).enabled = false;
 		}
 		for (int i = 0; i <= 3; i++) Build.Hud("HP_" + i);
-		for (int i = 0; i <= 30; i++) Build.Hud("CoolDown_" + i);
+		for (int i = 0; i <= 30; i++) Build.Hud("CoolDown_" + i).enabled = false;
 		Build.Hud("CoolDown_Ready");
 		for (int i = 1; i <= 3; i++) {
 			Build.Hud("WTN_" + i);
@@ -210,7 +211,7 @@ static class RaceScenes
 		}
 		foreach (string item in pickups) {
 			Build.Hud("Pickup_" + item);
-			if (item != "SpeedBoost") Build.Hud("Tiered_" + item);
+			if (item != "SpeedBoost") Build.Hud("Tiered_" + item).enabled = false;
 		}
 	}
 

@@ -153,8 +153,8 @@ namespace UnityEngine
 		}
 
 		// One frame: Start, FixedUpdate with physics, Update, coroutines and Invoke, LateUpdate, network, OnGUI,
-		// then deferred Destroy and a pending LoadLevel.
-		public void Frame ()
+		// then deferred Destroy and a pending LoadLevel. Tells whether it loaded a scene.
+		public bool Frame ()
 		{
 			Current = this;
 			deltaTime = frameLength * timeScale;
@@ -197,7 +197,9 @@ namespace UnityEngine
 				string level = pendingLevel;
 				pendingLevel = null;
 				LoadLevel(level);
+				return true;
 			}
+			return false;
 		}
 
 		void RunScheduled ()

@@ -151,6 +151,7 @@ public class OnlineRaceTests
 		host.Do("peer 2");
 		Assert.Equal("eh2", Play.Get<GUITexture>("Enemy1").texture.name);
 		Assert.True(Play.HudOn("Kathy1") && Play.HudOn("Buggy1") && Play.HudOn("LiveGreen3_Enemy1"));
+		Assert.True(Play.HudOn("Tiered_Hammer") && !Play.HudOn("Tiered_AcidRain"));
 	}
 
 	[Fact]

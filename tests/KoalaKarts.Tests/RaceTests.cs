@@ -65,6 +65,7 @@ public class OfflineRaceTests
 	public void J14_CountdownThenTheChosenKartStarts ()
 	{
 		Host host = RaceKit.Menus("Granny", "LowTank", "Stage_Cave");
+		Assert.True(RaceKit.Box(host, "5"));
 		host.Do("wait 1.5");
 		Assert.True(RaceKit.Box(host, "4"));
 		Assert.False(Play.Get<KartController>("Player").hasStarted);
@@ -196,6 +197,7 @@ public class OfflineRaceTests
 	{
 		Host host = RaceKit.Calm();
 		Assert.True(Play.HudOn("HP_3") && Play.HudOn("LivesHad_3") && Play.HudOn("Tiered_Rocket") && Play.HudOn("WTN_1"));
+		Assert.False(Play.HudOn("Tiered_Hammer") || Play.HudOn("CoolDown_0"));
 		RaceKit.Spike(host);
 		Assert.True(Play.HudOn("HP_2"));
 		Assert.False(Play.HudOn("HP_3"));
