@@ -42,7 +42,8 @@ public class Host
 
 	public bool Quit { get { return peers.Any(p => p.quit); } }
 
-	// Switches to player n of this process, starting it at the first scene when it is new.
+	// Switches to player n of this process, starting it at the first scene when it is new; a player started by a
+	// command runs its first frame too (the first player's is the start's own first frame).
 	public void Peer (int n, string firstScene = "MenuScreens")
 	{
 		while (peers.Count < n) {
@@ -50,8 +51,17 @@ public class Host
 			peers.Add(e);
 			logSeen[e] = 0;
 			e.LoadLevel(firstScene);
+			if (current != null) FirstFrame(e);
 		}
 		current = peers[n - 1];
+		Engine.Current = current;
+	}
+
+	// As Unity draws a new scene's first frame straight after the load, runs it for that player alone.
+	void FirstFrame (Engine e)
+	{
+		Engine.Current = e;
+		sceneLoaded |= e.Frame();
 		Engine.Current = current;
 	}
 
@@ -99,7 +109,7 @@ public class Host
 		case "frames": Frames(int.Parse(arg)); break;
 		case "screen": PrintScreen(); break;
 		case "show": Show(arg); break;
-		case "load": current.LoadLevel(arg); break;
+		case "load": current.LoadLevel(arg); if (current.LevelName == arg) FirstFrame(current); break;
 		case "seed": UnityEngine.Random.InitState(int.Parse(arg)); break;
 		case "peer": Peer(int.Parse(arg)); Say("player " + arg); break;
 		case "quit": current.quit = true; break;
