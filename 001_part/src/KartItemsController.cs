@@ -555,7 +555,7 @@ public class KartItemsController : MonoBehaviour
 	
 	void OnTriggerStay(Collider other)
 	{
-		if (other.gameObject.name == "AcidRain")
+		if (other.gameObject.name == "AcidRain" && !shieldEnabled)
 		{
 			inAcidRain = true;
 			acidCollider = other;

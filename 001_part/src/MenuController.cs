@@ -1228,7 +1228,7 @@ public class MenuController : MonoBehaviour{
 	
 	//*****************************************************
 	void initStyle(){
-		if(levelSelectGUIStyle!=null){
+		if(levelSelectGUIStyle==null){
 			levelSelectGUIStyle=new GUIStyle(GUI.skin.box);
 			levelSelectGUIStyle.normal.background=makeTexture(2,2,new Color(1f,1f,1f,.3f));
 		}

@@ -644,7 +644,7 @@ public class OnlineKartItemsController : MonoBehaviour
 	
 	void OnTriggerStay(Collider other)
 	{
-		if (other.gameObject.name == "AcidRain")
+		if (other.gameObject.name == "AcidRain" && !shieldEnabled)
 		{
 			inAcidRain = true;
 			acidCollider = other;

@@ -999,6 +999,9 @@ public class OnlineMenuController : MonoBehaviour {
 	[RPC]
 	void AddToDudeList(string pn){
 		switch(pn){
+		case "NULL":
+			DaController.onlinePlayerDudes.Add(Character.NULL);
+			break;
 		case "Kathy":
 			DaController.onlinePlayerDudes.Add(Character.Kathy);
 			break;
@@ -1032,6 +1035,9 @@ public class OnlineMenuController : MonoBehaviour {
 	[RPC]
 	void AddToKartList(string pn){
 		switch(pn){
+		case "NULL":
+			DaController.onlineKartBuilds.Add(KartStyle.NULL);
+			break;
 		case "BlueOrange":
 			DaController.onlineKartBuilds.Add(KartStyle.BlueOrange);
 			break;
@@ -1061,6 +1067,9 @@ public class OnlineMenuController : MonoBehaviour {
 	[RPC]
 	void AddToItemList(string pn){
 		switch(pn){
+		case "NULL":
+			DaController.onlineTieredItems.Add(Item.NULL);
+			break;
 		case "Rocket":
 			DaController.onlineTieredItems.Add(Item.Rocket);
 			break;

@@ -365,6 +365,20 @@ public class ItemTests
 		Assert.Equal(2, status.GetHits());
 	}
 
+	// AIKart1's acid rain falls 98.4 units ahead of it, on the player's kart: with its shield up the kart takes no hit.
+	[Fact]
+	public void Rule_ShieldKeepsAcidRainOff ()
+	{
+		Host host = Play.OfflineRace(item: "Item_Shield");
+		RacingAI ai = Target(new Vector3(0f, 0f, -98.4f));
+		KartStatus status = Player.GetComponent<KartStatus>();
+		host.Do("tap Use Preselected Weapon");
+		GameObject rain = (GameObject)Object.Instantiate(Items.Items.AcidRain, ai.transform.position, Quaternion.identity);
+		rain.GetComponent<AcidRain>().Initialize(ai.gameObject, ItemTier.Tier1);
+		host.Do("wait 2");
+		Assert.True(status.GetHits() == 3 && status.GetLives() == 3);
+	}
+
 	// Each "Item"-tagged thing that touches a shield uses up one of its hits (Tier 1: one), then it pops.
 	[Fact]
 	public void Rule_ShieldPopsOnTheItemsItTakes ()

@@ -86,11 +86,16 @@ public class LobbyTests
 		Assert.False(host.Shows("Guest"));
 	}
 
+	// The host's choices reach the guest before the guest chose: its own places stay in the lists, unchosen.
 	[Fact]
 	public void J12_OnlineLoadoutReachesBothPlayers ()
 	{
 		Host host = Loadout("Loadout");
 		Choose(host, 1, "Kathy", "Buggy", "Item_BoomBang");
+		host.Do("peer 2");
+		Assert.Equal(new[] {Character.Kathy, Character.NULL}, Data().onlinePlayerDudes);
+		Assert.Equal(new[] {KartStyle.Buggy, KartStyle.NULL}, Data().onlineKartBuilds);
+		Assert.Equal(new[] {Item.Rocket, Item.NULL}, Data().onlineTieredItems);
 		Choose(host, 2, "Greg", "LowTank", "Item_Hammer");
 		Assert.Equal("ItemCamera", MenuTests.Cams(host));
 		foreach (int peer in new[] {2, 1}) {

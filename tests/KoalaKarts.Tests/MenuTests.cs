@@ -113,6 +113,7 @@ public class MenuTests
 		Assert.Equal("StageCamera", Cams(host));
 	}
 
+	// The stage boxes keep the inspector's style: no new style and texture at each GUI call.
 	[Fact]
 	public void J7_StageSelectLaunchesRace ()
 	{
@@ -120,6 +121,9 @@ public class MenuTests
 		Assert.True(host.Shows("Eucalyptus Bluff Resting Grounds"));
 		Assert.True(host.Shows("Level Description: \nA wide open level."));
 		OnlyLit("GraveLight");
+		GUIStyle boxes = Play.Get<MenuController>("MenuController").levelSelectGUIStyle;
+		host.Do("frames 2");
+		Assert.Same(boxes, Play.Get<MenuController>("MenuController").levelSelectGUIStyle);
 		host.Do("click Stage_Next");
 		Assert.Equal("Graveyard", host.current.LevelName);
 	}

@@ -138,6 +138,19 @@ public class OnlineRaceTests
 			GameObject.Find("FreezeBlast") != null), 1, 2, 3);
 	}
 
+	// Third's kart, its shield up, waits on the ground where Hosty's acid rain falls: while the shield lasts it takes no hit.
+	[Fact]
+	public void ShieldedKartUnderAcidRainTakesNoHits ()
+	{
+		Host host = Online.Race(third: true);
+		host.Do("wait 6", "peer 1");
+		Transform hosty = Online.Kart(0).transform;
+		Vector3 rain = hosty.position + hosty.forward * 124f;
+		Online.Place(host, 2, new Vector3(rain.x, GameObject.Find("ItemSpawner1").transform.position.y - 1f, rain.z));
+		host.Do("peer 3", "tap Use Preselected Weapon", "peer 1", "tap Use Preselected Weapon", "wait 2");
+		Online.OnEach(host, () => Assert.True(Online.Status(2).GetHits() == 3 && Online.Status(2).GetLives() == 3), 1, 2, 3);
+	}
+
 	// Guest's hammer, its tiered weapon, hits Hosty's kart put in front of it.
 	[Fact]
 	public void J47_HudShowsTheSameHitsOnBothMachines ()
