@@ -463,11 +463,11 @@ public class KartItemsController : MonoBehaviour
 			renderer.material.shader = Shader.Find("Toon/Lighted Outline");
 			
 			Color color = renderer.material.color;
-			color.a = 255;
+			color.a = 1.0f;
 			renderer.material.color = color;
 			
 			color = renderer.material.GetColor("_OutlineColor");
-			color.a = 255;
+			color.a = 1.0f;
 			renderer.material.SetColor("_OutlineColor", color);
 			
 			renderer.castShadows = true;

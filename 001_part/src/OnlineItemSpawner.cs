@@ -82,7 +82,7 @@ public class OnlineItemSpawner : MonoBehaviour {
 			
 			// Haaacky hacky - make sure speed boosts and leaves aren't on the map
 			while(thisItem == Item.SpeedBoost) thisItem = GetRandomItem<Item>();	
-			while(thisItem == Item.Leaf) thisItem = GetRandomItem<Item>();	
+			while(thisItem == Item.Leaf || thisItem == Item.SpeedBoost) thisItem = GetRandomItem<Item>();	
 		}
 		
 		// Everything parents to the spawner for neatness, frame of reference, and Clean Code

@@ -394,27 +394,27 @@ public class OnlineKartItemsController : MonoBehaviour
 					}
 				}
 			}
-			
-			switch (itemTier)
-			{
-			case ItemTier.Tier1:
-				GameObject tempT1 = (GameObject) Instantiate(Items.ItemPulse.ItemPulseT1, this.transform.position, this.transform.rotation);
-				tempT1.transform.parent = this.transform;
-				Destroy(tempT1, 1.25f);
-				break;
-			case ItemTier.Tier2:
-				GameObject tempT2 = (GameObject) Instantiate(Items.ItemPulse.ItemPulseT2, this.transform.position, this.transform.rotation);
-				tempT2.transform.parent = this.transform;
-				
-				Destroy(tempT2, 1.5f);
-				break;
-			case ItemTier.Tier3:
-				GameObject tempT3 = (GameObject) Instantiate(Items.ItemPulse.ItemPulseT3, this.transform.position, this.transform.rotation);
-				tempT3.transform.parent = this.transform;
-				Destroy(tempT3, 1.8f);
-				break;
-			}	
 		}
+			
+		switch (itemTier)
+		{
+		case ItemTier.Tier1:
+			GameObject tempT1 = (GameObject) Instantiate(Items.ItemPulse.ItemPulseT1, this.transform.position, this.transform.rotation);
+			tempT1.transform.parent = this.transform;
+			Destroy(tempT1, 1.25f);
+			break;
+		case ItemTier.Tier2:
+			GameObject tempT2 = (GameObject) Instantiate(Items.ItemPulse.ItemPulseT2, this.transform.position, this.transform.rotation);
+			tempT2.transform.parent = this.transform;
+			
+			Destroy(tempT2, 1.5f);
+			break;
+		case ItemTier.Tier3:
+			GameObject tempT3 = (GameObject) Instantiate(Items.ItemPulse.ItemPulseT3, this.transform.position, this.transform.rotation);
+			tempT3.transform.parent = this.transform;
+			Destroy(tempT3, 1.8f);
+			break;
+		}	
 
 		if (networkView.isMine)
 		{
@@ -543,11 +543,11 @@ public class OnlineKartItemsController : MonoBehaviour
 			renderer.material.shader = Shader.Find("Toon/Lighted Outline");
 			
 			Color color = renderer.material.color;
-			color.a = 255;
+			color.a = 1.0f;
 			renderer.material.color = color;
 			
 			color = renderer.material.GetColor("_OutlineColor");
-			color.a = 255;
+			color.a = 1.0f;
 			renderer.material.SetColor("_OutlineColor", color);
 			
 			renderer.castShadows = true;
