@@ -86,12 +86,14 @@ public class LobbyTests
 		Assert.False(host.Shows("Guest"));
 	}
 
-	// The host's choices reach the guest before the guest chose: its own places stay in the lists, unchosen.
+	// The chosen weapon's light alone is lit. The host's choices reach the guest before the guest chose: its own places
+	// stay in the lists, unchosen.
 	[Fact]
 	public void J12_OnlineLoadoutReachesBothPlayers ()
 	{
 		Host host = Loadout("Loadout");
 		Choose(host, 1, "Kathy", "Buggy", "Item_BoomBang");
+		Assert.True(Play.Get<Light>("BoomLight").intensity == 0.3f && Play.Get<Light>("KathyLight").intensity == 0f);
 		host.Do("peer 2");
 		Assert.Equal(new[] {Character.Kathy, Character.NULL}, Data().onlinePlayerDudes);
 		Assert.Equal(new[] {KartStyle.Buggy, KartStyle.NULL}, Data().onlineKartBuilds);
