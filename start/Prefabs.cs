@@ -198,8 +198,9 @@ static class Prefabs
 
 		if (online) {
 			NetworkView view = player.AddComponent<NetworkView>();
-			view.observed = player.transform;
-			player.AddComponent<OnlineKartController>().Explosion = items.Explosion;
+			OnlineKartController controller = player.AddComponent<OnlineKartController>();
+			view.observed = controller;	// its OnSerializeNetworkView sends the kart's position
+			controller.Explosion = items.Explosion;
 			player.AddComponent<OnlineKartStatus>().character = characters[c];
 			Arm(player.AddComponent<OnlineKartItemsController>(), items, spawn, mine, flame);
 			Faces(player.AddComponent<OnlineKartGUIController>());

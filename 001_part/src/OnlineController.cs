@@ -58,20 +58,20 @@ public class OnlineController : MonoBehaviour {
 	Vector3[] StartPoints = {new Vector3(229.6255f, 126.4454f, -606.8917f), new Vector3(1319.178f, 128.9882f, 28.78168f),
 		new Vector3(963.0899f, 81.14234f, 33.54394f), new Vector3(1028.235f, 59.36854f, -403.1926f),
 		new Vector3(262.412f, 119.3342f, -79.97511f), new Vector3(599.7848f, 131.278f, -236.7388f)};
-	Quaternion[] StartRots = {new Quaternion(0f, 90f, 0f, 1f), new Quaternion(0f, -90f, 0f, 1f),new Quaternion(0f, 97.0387f, 0f, 1f),
-		new Quaternion(0f, 0f, 0f, 1f),new Quaternion(0f, 79.73917f, 0f, 1f),new Quaternion(0f, 128.6992f, 0f, 1f)};
+	Quaternion[] StartRots = {Quaternion.Euler(0f, 90f, 0f), Quaternion.Euler(0f, -90f, 0f),Quaternion.Euler(0f, 97.0387f, 0f),
+		Quaternion.Euler(0f, 0f, 0f),Quaternion.Euler(0f, 79.73917f, 0f),Quaternion.Euler(0f, 128.6992f, 0f)};
 
 	Vector3[] StartPoints_Graveyard = {new Vector3(-2.1941f, 1893.04f, -131.29f), new Vector3(109.577f, 1879.05f, -363.5854f),
 		new Vector3(-286.0262f, 1833.029f, -1162.452f), new Vector3(-1062.039f, 1825.651f, 212.7688f),
 		new Vector3(-532.8409f, 1843.623f, -314.1766f), new Vector3(246.365f, 1905.884f, 269.6882f)};
-	Quaternion[] StartRots_Graveyard = {new Quaternion(0f, 90f, 0f, 1f), new Quaternion(0f, -90f, 0f, 1f),new Quaternion(0f, 97.0387f, 0f, 1f),
-		new Quaternion(0f, 0f, 0f, 1f),new Quaternion(0f, 79.73917f, 0f, 1f),new Quaternion(0f, 128.6992f, 0f, 1f)};
+	Quaternion[] StartRots_Graveyard = {Quaternion.Euler(0f, 90f, 0f), Quaternion.Euler(0f, -90f, 0f),Quaternion.Euler(0f, 97.0387f, 0f),
+		Quaternion.Euler(0f, 0f, 0f),Quaternion.Euler(0f, 79.73917f, 0f),Quaternion.Euler(0f, 128.6992f, 0f)};
 
 	Vector3[] StartPoints_Cave = {new Vector3(256.88f, 1941.15f, 281.17f), new Vector3(-453.55f, 1948.7f, -79.09f),
 		new Vector3(259.53f, 1906.53f, -489.55f), new Vector3(-170.8f, 1909.7f, -445.6f),
 		new Vector3(-27.3f, 1897.22f, 361.88f), new Vector3(34.36f, 1900.6f, -45.39f)};
-	Quaternion[] StartRots_Cave = {new Quaternion(0f, 215f, 0f, 1f), new Quaternion(0f, 0f, 0f, 1f),new Quaternion(0f, 300f, 0f, 1f),
-		new Quaternion(0f, 350f, 0f, 1f),new Quaternion(0f, 200f, 0f, 1f),new Quaternion(0f, 105f, 0f, 1f)};
+	Quaternion[] StartRots_Cave = {Quaternion.Euler(0f, 215f, 0f), Quaternion.Euler(0f, 0f, 0f),Quaternion.Euler(0f, 300f, 0f),
+		Quaternion.Euler(0f, 350f, 0f),Quaternion.Euler(0f, 200f, 0f),Quaternion.Euler(0f, 105f, 0f)};
 
 	public bool disconnected = false;
 	public bool countdown = false; //if true, script starts timer
@@ -122,20 +122,20 @@ public class OnlineController : MonoBehaviour {
 		if ((whereAmI == Stages.Skyscraper)){
 			startPlace = StartPoints[DaController.onlinePlayerNumber];
 			startRot = StartRots[DaController.onlinePlayerNumber];
-			if (DaController.withAI){
-				networkView.RPC("PlaceAI",RPCMode.All);
+			if (DaController.withAI && DaController.playerType == "Host"){
+				PlaceAI();
 			}
 		} if ((whereAmI == Stages.Graveyard)){
 			startPlace = StartPoints_Graveyard[DaController.onlinePlayerNumber];
 			startRot = StartRots_Graveyard[DaController.onlinePlayerNumber];
-			if (DaController.withAI){
-				networkView.RPC("PlaceAI",RPCMode.All);
+			if (DaController.withAI && DaController.playerType == "Host"){
+				PlaceAI();
 			}
 		} if ((whereAmI == Stages.Cave)){
 			startPlace = StartPoints_Cave[DaController.onlinePlayerNumber];
 			startRot = StartRots_Cave[DaController.onlinePlayerNumber];
-			if (DaController.withAI){
-				networkView.RPC("PlaceAI",RPCMode.All);
+			if (DaController.withAI && DaController.playerType == "Host"){
+				PlaceAI();
 			}
 		}
 
@@ -468,8 +468,8 @@ public class OnlineController : MonoBehaviour {
 		GameObject[] killerKarts = GameObject.FindGameObjectsWithTag("Kart");
 		darivals = new Transform[killerKarts.Length-1];
 		int idx = 0;
-		for(int a = 1; a < killerKarts.Length; a++){
-			if(killerKarts[a] != this.gameObject){
+		for(int a = 0; a < killerKarts.Length; a++){
+			if(!killerKarts[a].GetComponent<NetworkView>().isMine){
 				darivals[idx] = killerKarts[a].transform.parent;
 				idx++;
 			}
@@ -559,7 +559,7 @@ public class OnlineController : MonoBehaviour {
 				} else {
 					switch (i){
 					case(2):
-						StartPoints_Graveyard[i] = new Vector3(286.03f, 1818.15f, -1162.45f);
+						StartPoints_Graveyard[i] = new Vector3(-286.03f, 1818.15f, -1162.45f);
 						break;
 					case (3):
 						StartPoints_Graveyard[i] = new Vector3(-1062.04f, 1801.874f, 212.77f);
@@ -576,7 +576,7 @@ public class OnlineController : MonoBehaviour {
 			}
 			break;
 		case(2):
-			for (int i = Network.connections.Length+2; i < 6; i++){
+			for (int i = Network.connections.Length+1; i < 6; i++){
 				
 				if (whereAmI == Stages.Skyscraper){
 					BotKart = (GameObject)Network.Instantiate(DaController.AIKart,StartPoints[i],Quaternion.identity,0);
@@ -601,7 +601,7 @@ public class OnlineController : MonoBehaviour {
 			}
 			break;
 		case(3):
-			for (int i = Network.connections.Length+3; i < 6; i++){
+			for (int i = Network.connections.Length+1; i < 6; i++){
 				
 				if (whereAmI == Stages.Skyscraper){
 					BotKart = (GameObject)Network.Instantiate(DaController.AIKart,StartPoints[i],Quaternion.identity,0);
@@ -623,7 +623,7 @@ public class OnlineController : MonoBehaviour {
 			}
 			break;
 		case(4):
-			for (int i = Network.connections.Length+4; i < 6; i++){
+			for (int i = Network.connections.Length+1; i < 6; i++){
 				
 				if (whereAmI == Stages.Skyscraper){
 					BotKart = (GameObject)Network.Instantiate(DaController.AIKart,StartPoints[i],Quaternion.identity,0);

@@ -239,9 +239,7 @@ public class OnlineKartController : MonoBehaviour {
 			}
 		} 
 		else{
-			syncEndPosition = transform.position;
 			SyncedMovement();
-			syncStartPosition = transform.position;
 
 			// Play the animation the owner last reported
 			if (lastAnimation != currentAnimation) {

@@ -1133,7 +1133,7 @@ public class OnlineMenuController : MonoBehaviour {
 	void CreateAI(){
 		switch(Network.connections.Length){
 		case 1:
-			for(int bt = Network.connections.Length; bt < 6; bt++){
+			for(int bt = Network.connections.Length + 1; bt < 6; bt++){
 				DaController.onlinePlayerDudes[bt] = Character.Koalatron;
 				DaController.onlineKartBuilds[bt] = KartStyle.BlueOrange;
 				DaController.onlineTieredItems[bt] = Item.Rocket;
@@ -1147,14 +1147,14 @@ public class OnlineMenuController : MonoBehaviour {
 			}
 			break;
 		case 3:
-			for(int bt = Network.connections.Length + 2; bt < 6; bt++){
+			for(int bt = Network.connections.Length + 1; bt < 6; bt++){
 				DaController.onlinePlayerDudes[bt] = Character.Koalatron;
 				DaController.onlineKartBuilds[bt] = KartStyle.BlueOrange;
 				DaController.onlineTieredItems[bt] = Item.Rocket;
 			}
 			break;
 		case 4:
-			for(int bt = Network.connections.Length + 3; bt < 6; bt++){
+			for(int bt = Network.connections.Length + 1; bt < 6; bt++){
 				DaController.onlinePlayerDudes[bt] = Character.Koalatron;
 				DaController.onlineKartBuilds[bt] = KartStyle.BlueOrange;
 				DaController.onlineTieredItems[bt] = Item.Rocket;

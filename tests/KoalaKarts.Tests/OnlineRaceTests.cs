@@ -98,6 +98,15 @@ public class OnlineRaceTests
 		Online.OnEach(host, () => Assert.True(Online.Box(host, "Hosty Won!") && Play.Get<AudioSource>("voices").clip.name == "on_lose_hippie"), 2);
 	}
 
+	// Hosty (Kathy) starts at player 0's start point facing along its 90 degrees' turn, +x.
+	[Fact]
+	public void J44_KartFacesItsStartRotation ()
+	{
+		Host host = Online.Race();
+		host.Do("frames 1");
+		Assert.True(Vector3.Distance(Online.Kart(0).transform.forward, Vector3.right) < 0.01f);
+	}
+
 	[Fact]
 	public void J45_DrivingIsSeenOnTheOtherMachine ()
 	{
@@ -116,6 +125,7 @@ public class OnlineRaceTests
 		Host host = Online.Race();
 		host.Do("frames 2");
 		Online.Place(host, 1, GameObject.Find("ItemSpawner2").transform.position - Vector3.up);
+		host.Do("frames 1");	// Hosty's copy of the kart moves to the position sent a frame after it arrives
 		Online.OnEach(host, () => Assert.True(Online.Kart(1).GetComponent<OnlineKartItemsController>().CurrentItem == Item.AcidRain &&
 			GameObject.Find("ItemSpawner2").transform.childCount == 0), 1, 2);
 		host.Do("peer 2", "tap Use Found Weapon", "frames 2");
