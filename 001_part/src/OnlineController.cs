@@ -527,12 +527,14 @@ public class OnlineController : MonoBehaviour {
 		GameObject [] theWinnerKart = GameObject.FindGameObjectsWithTag("Kart");
 		
 		foreach (GameObject kaaaa in theWinnerKart){
-			winnerNumber = kaaaa.GetComponent<OnlineKartController>().playerNumber;
+			if (theWinnerKart.Length == 1){
+				winnerNumber = kaaaa.GetComponent<OnlineKartController>().playerNumber;
 
-			if (DaController.onlinePlayerNumber == winnerNumber){
-				kk_voices.OnWin(meee);
-			} else {
-				kk_voices.OnLose(meee);
+				if (DaController.onlinePlayerNumber == winnerNumber){
+					kk_voices.OnWin(meee);
+				} else {
+					kk_voices.OnLose(meee);
+				}
 			}
 
 			Destroy (kaaaa);

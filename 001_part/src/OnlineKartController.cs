@@ -334,7 +334,7 @@ public class OnlineKartController : MonoBehaviour {
 	void SyncedMovement(){
 		syncTime += Time.deltaTime;
 
-		transform.position = Vector3.Lerp(syncStartPosition, syncEndPosition, syncTime / syncDelay);
+		transform.position = Vector3.Lerp(syncStartPosition, syncEndPosition, syncDelay > 0f ? syncTime / syncDelay : 1f);
 	}
 
 	// Rpc to sync animation

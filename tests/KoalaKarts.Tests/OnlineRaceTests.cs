@@ -172,7 +172,10 @@ public class OnlineRaceTests
 		Assert.True(host.Shows("Resume") && Time.timeScale == 0f);
 		host.Do("peer 1");
 		Assert.Equal(1f, Time.timeScale);
-		host.Do("peer 2", "press Disconnect");
+		Vector3 hosty = Online.Kart(0).transform.position;
+		host.Do("peer 2", "frames 2");
+		Assert.True(Vector3.Distance(Online.Kart(0).transform.position, hosty) < 1f);	// the paused machine still shows Hosty's kart
+		host.Do("press Disconnect");
 		Assert.True(host.Shows("Are you sure?"));
 		host.Do("press Yes");
 		Assert.Equal("MenuScreens", host.current.LevelName);
