@@ -239,9 +239,7 @@ public class OnlineKartController : MonoBehaviour {
 			}
 		} 
 		else{
-			syncEndPosition = transform.position;
 			SyncedMovement();
-			syncStartPosition = transform.position;
 
 			// Play the animation the owner last reported
 			if (lastAnimation != currentAnimation) {
@@ -336,7 +334,7 @@ public class OnlineKartController : MonoBehaviour {
 	void SyncedMovement(){
 		syncTime += Time.deltaTime;
 
-		transform.position = Vector3.Lerp(syncStartPosition, syncEndPosition, syncTime / syncDelay);
+		transform.position = Vector3.Lerp(syncStartPosition, syncEndPosition, syncDelay > 0f ? syncTime / syncDelay : 1f);
 	}
 
 	// Rpc to sync animation
