@@ -341,7 +341,7 @@ public class OnlineAI : MonoBehaviour
                 }
                 if (currItem == Item.Caltrops || currItem == Item.Mine)
                 {
-                    networkView.RPC("UseItem", RPCMode.OthersBuffered);
+                    UseItem();
                 }
                 if (closestEnemy.CompareTag("Kart") && enemyFound && enemyInRange && !hasLeaf)
                 {
@@ -477,7 +477,7 @@ public class OnlineAI : MonoBehaviour
         nma.acceleration = 10 + (speed / 2) - caltropsSlowSpeed;
         nma.angularSpeed = nma.speed + 150;
         rigidbody.velocity = transform.forward * speed;
-        if (nma.remainingDistance >= 5)
+        if (Vector3.Distance(transform.position, bank.transform.position) >= 5)
         {
             gameObject.GetComponent<NavMeshAgent>().destination = bank.transform.position;
         }
@@ -600,7 +600,7 @@ public class OnlineAI : MonoBehaviour
         Vector3 leftRayDirection3 = (rotLeft3 * transform.forward) * 7;
         Vector3 rightRayDirection3 = (rotRight3 * transform.forward) * 7;
         float distanceToClosestEnemy = Vector3.Distance(closestEnemy.transform.position, transform.position);
-        float angleToClosestEnemy = Vector3.Angle(closestEnemy.transform.position, transform.position);
+        float angleToClosestEnemy = Vector3.Angle(transform.forward, closestEnemy.transform.position - transform.position);
 
 
         float angle1 = Vector3.Angle((leftRayDirection1 * 15), (rightRayDirection1 * 15));
@@ -648,7 +648,7 @@ public class OnlineAI : MonoBehaviour
                 {
                     enemyInRange = true;
                     networkView.RPC("UseTieredItem", RPCMode.OthersBuffered);
-                    hammerAnimationDone = true;
+                    hammerAnimationDone = false;
                     hammerAnimationTimer = hammerAnimationTime;
                 }
 
@@ -692,7 +692,7 @@ public class OnlineAI : MonoBehaviour
             networkView.RPC("UseTieredItem", RPCMode.OthersBuffered);
             if (Vector3.Distance(transform.position, closestEnemy.transform.position) < 150)
             {
-                Vector3.RotateTowards(transform.forward, closestEnemy.transform.position, 360, 0);
+                transform.forward = Vector3.RotateTowards(transform.forward, closestEnemy.transform.position - transform.position, 360, 0);
             }
         }
 
@@ -738,7 +738,7 @@ public class OnlineAI : MonoBehaviour
                 }
                 else
                 {
-                    if (curDistance < distance && item != Item.NULL)
+                    if (curDistance < distance && item != Item.NULL && itemSpawns[i] == go)
                     {
                         closestItemSpawn = go;
                         distance = curDistance;
@@ -1001,13 +1001,13 @@ public class OnlineAI : MonoBehaviour
             case Item.NULL:
                 break;
             case Item.RangARang:
-                networkView.RPC("ShootItem", RPCMode.OthersBuffered, ItemTier.Tier1);
+                networkView.RPC("ShootItem", RPCMode.OthersBuffered, ItemTier.Tier1, false);
                 break;
             case Item.Caltrops:
                 networkView.RPC("PlaceCaltrops", RPCMode.OthersBuffered, ItemTier.Tier1);
                 break;
             case Item.Rocket:
-                networkView.RPC("ShootItem", RPCMode.OthersBuffered, ItemTier.Tier1);
+                networkView.RPC("ShootItem", RPCMode.OthersBuffered, ItemTier.Tier1, false);
                 break;
             case Item.Mine:
                 networkView.RPC("PlaceMine", RPCMode.OthersBuffered, ItemTier.Tier1);
@@ -1044,7 +1044,7 @@ public class OnlineAI : MonoBehaviour
         if (!onCooldown)
         {
             cooldownTimer = GetCooldownTime();
-            ShootItem(tieredWeaponTier);
+            ShootItem(tieredWeaponTier, true);
         }
         onCooldown = true;
         if (networkView.isMine)
@@ -1053,10 +1053,11 @@ public class OnlineAI : MonoBehaviour
         }
     }
 
-    private void ShootItem(ItemTier itemTier)
+    [RPC]
+    private void ShootItem(ItemTier itemTier, bool isTieredWeapon)
     {
         GameObject rocket;
-        switch (currItem)
+        switch (isTieredWeapon ? Item.NULL : currItem)
         {
             case Item.Rocket:
                 rocket = (GameObject)Instantiate(Rocket, SpawnPoint.transform.position, SpawnPoint.transform.rotation);
@@ -1070,6 +1071,10 @@ public class OnlineAI : MonoBehaviour
                 break;
         }
 
+        if (!isTieredWeapon)
+        {
+            return;
+        }
         rocket = (GameObject)Instantiate(Rocket, SpawnPoint.transform.position, SpawnPoint.transform.rotation);
         rocket.GetComponent<Projectile>().Initialize(gameObject, itemTier);
         rocket.name = "Rocket";
@@ -1215,7 +1220,7 @@ public class OnlineAI : MonoBehaviour
         int mask = 1 << 12;
         int mask2 = 1 << 14;
 
-        if (Physics.Raycast(transform.position, transform.forward, out hit, mask))
+        if (Physics.Raycast(new Ray(transform.position, transform.forward), out hit, Mathf.Infinity, mask))
         {
             if (hit.distance < 100)
             {
@@ -1225,7 +1230,7 @@ public class OnlineAI : MonoBehaviour
         }
 
 
-        if (Physics.Raycast(transform.position, transform.forward, out hit, mask2))
+        if (Physics.Raycast(new Ray(transform.position, transform.forward), out hit, Mathf.Infinity, mask2))
         {
             if (hit.distance < 25)
             {

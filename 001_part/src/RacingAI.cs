@@ -605,7 +605,7 @@ public class RacingAI : MonoBehaviour
         if ((Vector3.Distance(currNode.transform.position, transform.position) < 100))
         {
             nodeNum++;
-            if (nodeNum > nodeListSize - 2)
+            if (nodeNum > nodeListSize - 1)
             {
                 nodeNum = 0;
             }
@@ -664,7 +664,7 @@ public class RacingAI : MonoBehaviour
         nma.acceleration = 20f + (this.speed / 2) - caltropsSlowSpeed - freezeBlastSpeed;
         nma.angularSpeed = nma.speed + 250f;
         rigidbody.velocity = transform.forward * speed;
-        if (nma.remainingDistance >= 5)
+        if (Vector3.Distance(transform.position, bank.transform.position) >= 5)
         {
             gameObject.GetComponent<NavMeshAgent>().destination = bank.transform.position;
         }
@@ -806,7 +806,7 @@ public class RacingAI : MonoBehaviour
         Vector3 rightRayLeftDirection_4 = rightRotation_3 * this.transform.forward * 7f;
 
         float distance = Vector3.Distance(closestEnemy.transform.position, this.transform.position);
-        float angle = Vector3.Angle(closestEnemy.transform.position, this.transform.position);
+        float angle = Vector3.Angle(this.transform.forward, closestEnemy.transform.position - this.transform.position);
         float bound_1 = Vector3.Angle(leftRayDirection_1 * 15, rightRayLeftDirection_2 * 15);
         float bound_2 = Vector3.Angle(leftRayDirection_3 * 7, rightRayLeftDirection_4 * 7);
         float bound_3 = Vector3.Angle(leftRayDirection_2 * 7, rightRayLeftDirection_3 * 7);
@@ -851,7 +851,7 @@ public class RacingAI : MonoBehaviour
                 {
                     enemyInRange = true;
                     UseTieredItem();
-                    hammerAnimationDone = true;
+                    hammerAnimationDone = false;
                     hammerAnimationTimer = hammerAnimationTime;
                 }
             }
@@ -894,7 +894,7 @@ public class RacingAI : MonoBehaviour
             UseTieredItem();
             if (Vector3.Distance(transform.position, closestEnemy.transform.position) < 150)
             {
-                Vector3.RotateTowards(transform.forward, closestEnemy.transform.position, 360, 0);
+                transform.forward = Vector3.RotateTowards(transform.forward, closestEnemy.transform.position - transform.position, 360, 0);
             }
         }
         else
@@ -939,7 +939,7 @@ public class RacingAI : MonoBehaviour
                 itemSpawnList.Remove(items[i]);
 
                 }
-                else if (squareDistance < closestBlock && thesetieredWeapon != Item.NULL)
+                else if (squareDistance < closestBlock && thesetieredWeapon != Item.NULL && items[i] == item)
                 {
                     closestItemSpawn = item;
                     closestBlock = squareDistance;
@@ -983,7 +983,7 @@ public class RacingAI : MonoBehaviour
     void respawn()
     {
         var nodearr = nodeList.ToArray();
-        int randnum = UnityEngine.Random.Range(0, nodearr.Length - 1);
+        int randnum = UnityEngine.Random.Range(0, nodearr.Length);
         GameObject o = nodeList[randnum];
         respawnPosition = o.transform.position;
         hits = 3;
@@ -1247,7 +1247,7 @@ public class RacingAI : MonoBehaviour
                 break;
 
             case Item.RangARang:
-                ShootItem( ItemTier.Tier1);
+                ShootItem( ItemTier.Tier1, false);
                 break;
 
             case Item.Caltrops:
@@ -1255,7 +1255,7 @@ public class RacingAI : MonoBehaviour
                 break;
             
             case Item.Rocket:
-                ShootItem(ItemTier.Tier1);
+                ShootItem(ItemTier.Tier1, false);
                 break;
 
             case Item.Shield:
@@ -1293,13 +1293,13 @@ public class RacingAI : MonoBehaviour
             {
 
                 case Item.RangARang:
-                    ShootItem(tieredWeaponTier);
+                    ShootItem(tieredWeaponTier, true);
                     break;
                 case Item.Caltrops:
                     PlaceCaltrops(tieredWeaponTier);
                     break;
                 case Item.Rocket:
-                    ShootItem(tieredWeaponTier);
+                    ShootItem(tieredWeaponTier, true);
                     break;
 
                 case Item.Shield:
@@ -1327,9 +1327,9 @@ public class RacingAI : MonoBehaviour
         onCooldown = true;
     }
 
-    void ShootItem(ItemTier itemTier)
+    void ShootItem(ItemTier itemTier, bool isTieredWeapon)
     {
-        switch (this.currItem)
+        switch (isTieredWeapon ? Item.NULL : this.currItem)
         {
             case Item.Rocket:
                 GameObject rocket = (GameObject)Instantiate(Rocket, SpawnPoint.transform.position, SpawnPoint.transform.rotation);
@@ -1343,7 +1343,7 @@ public class RacingAI : MonoBehaviour
                 rang.name = "RangARang";
                 break;
         }
-        switch (tieredWeapon)
+        switch (isTieredWeapon ? tieredWeapon : Item.NULL)
         {
             case Item.Rocket:
                 GameObject rocket = (GameObject)Instantiate(Rocket, SpawnPoint.transform.position, SpawnPoint.transform.rotation);
@@ -1497,13 +1497,13 @@ public class RacingAI : MonoBehaviour
 
         RaycastHit hit;
 
-        if(Physics.Raycast(transform.position, transform.forward, out hit, playerMask) && hit.distance <100)
+        if(Physics.Raycast(new Ray(transform.position, transform.forward), out hit, Mathf.Infinity, playerMask) && hit.distance <100)
         {
             wallSeen = true;
             newPath();
         }
 
-        if(Physics.Raycast(transform.position, transform.forward, out hit, aiMask))
+        if(Physics.Raycast(new Ray(transform.position, transform.forward), out hit, Mathf.Infinity, aiMask))
         {
             if(hit.distance < 25)
             {

@@ -9,7 +9,7 @@ public class ItemTests
 	static GameObject Player { get { return GameObject.Find("Player"); } }
 	static KartItemsController Items { get { return Play.Get<KartItemsController>("Player"); } }
 
-	// Puts AIKart1 at place (in the player's frame, on the ground) with all its hits, unarmed and still (agent and body);
+	// Puts AIKart1 at place (in the player's frame, on the ground) with all its hits, unarmed (no shield) and still (agent and body);
 	// it runs its own Update only when started. The other AI karts wait, stopped, 300 units behind.
 	static RacingAI Target (Vector3 place, bool started = false)
 	{
@@ -23,6 +23,7 @@ public class ItemTests
 			ai.onCooldown = false;
 			ai.tieredWeapon = Item.NULL;
 			ai.currItem = Item.NULL;
+			if (ai.shieldEnabled) ai.gameObject.SendMessage("DisableShield");
 			ai.hits = 3;
 			Vector3 p = player.position + player.rotation * (i == 1 ? place : new Vector3(i * 30f - 30f, 0f, -300f));
 			ai.transform.position = new Vector3(p.x, ai.transform.position.y, p.z);
