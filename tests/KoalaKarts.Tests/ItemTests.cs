@@ -298,6 +298,83 @@ public class ItemTests
 		Assert.NotNull(box.transform.FindChild("ItemBox"));
 	}
 
+	// An AI kart that drives onto a box the player's kart has just emptied heads for a box that still holds an item.
+	[Fact]
+	public void AI_AtAnEmptyBoxHeadsForAFullOne ()
+	{
+		Host host = Race("Item_BoomBang");
+		RacingAI ai = Target(new Vector3(0f, 0f, -300f));
+		Onto(host, Player, "ItemSpawner2");
+		Onto(host, ai.gameObject, "ItemSpawner2");
+		Assert.Equal(Item.NULL, ai.currItem);
+		Assert.NotEqual("ItemSpawner2", ai.closestItemSpawn.name);
+		Assert.NotEqual(Item.NULL, ai.closestItemSpawn.GetComponent<ItemSpawner>().GetItem());
+	}
+
+	// The player's kart 100 units behind an AI kart is out of its weapon's range; turned round, the AI has it in range.
+	[Fact]
+	public void AI_KartBehindIsOutOfRange_AheadInRange ()
+	{
+		Host host = Race("Item_BoomBang");
+		RacingAI ai = Target(new Vector3(0f, 0f, 100f), true);
+		ai.tieredWeapon = Item.Rocket;
+		ai.enemyInRange = false;
+		host.Do("frames 1");
+		Assert.False(ai.enemyInRange);
+		ai.transform.rotation = Player.transform.rotation * Quaternion.Euler(0f, 180f, 0f);
+		host.Do("frames 1");
+		Assert.True(ai.enemyInRange);
+	}
+
+	// An item box 50 units ahead of an AI kart is no kart to steer round.
+	[Fact]
+	public void AI_SeesNoWallInAnItemBoxAhead ()
+	{
+		Host host = Race("Item_BoomBang");
+		RacingAI ai = Target(new Vector3(0f, 0f, -300f), true);
+		Vector3 box = GameObject.Find("ItemSpawner3").transform.position, away = box - Player.transform.position;
+		away = new Vector3(away.x, 0f, away.z).normalized;
+		ai.transform.position = new Vector3(box.x, ai.transform.position.y, box.z) + away * 50f;
+		ai.transform.rotation = Quaternion.LookRotation(-away);
+		host.Do("frames 1");
+		Assert.False(ai.wallSeen);
+	}
+
+	// AIKart1's rockets and boomerangs in flight.
+	static int Shots (RacingAI ai, string name)
+	{
+		int shots = 0;
+		foreach (GameObject item in GameObject.FindGameObjectsWithTag("Item"))
+			if (item.name == name && (name == "Rocket" ? item.GetComponent<Projectile>().GetSender() : item.GetComponent<RangARang>().GetSender()) == ai.gameObject)
+				shots++;
+		return shots;
+	}
+
+	// The player's kart 100 units ahead of an AI kart: with its rocket weapon cooling down the AI fires the rocket it
+	// holds, one rocket; holding a boomerang (the kart beyond its reach) it fires its rocket weapon alone and keeps the
+	// boomerang.
+	[Fact]
+	public void AI_HeldItemAndTieredWeaponFireApart ()
+	{
+		Host host = Race("Item_BoomBang");
+		RacingAI ai = Target(new Vector3(0f, 0f, -100f), true);
+		ai.tieredWeapon = Item.Rocket;
+		ai.onCooldown = true;
+		ai.cooldownTimer = 5f;
+		ai.currItem = Item.Rocket;
+		host.Do("frames 1");
+		Assert.Equal(1, Shots(ai, "Rocket"));
+		Assert.Equal(Item.NULL, ai.currItem);
+		host.Do("wait 1.5");
+		Target(new Vector3(0f, 0f, -100f), true);
+		ai.tieredWeapon = Item.Rocket;
+		ai.currItem = Item.RangARang;
+		host.Do("frames 1");
+		Assert.Equal(1, Shots(ai, "Rocket"));
+		Assert.Equal(0, Shots(ai, "RangARang"));
+		Assert.Equal(Item.RangARang, ai.currItem);
+	}
+
 	// Three leaves (one from the leaf box, two lying about: an AI kart took the third), then banked: 300 points, Tier 2,
 	// and the weapon's cooldown over at once.
 	[Fact]
