@@ -340,16 +340,6 @@ public class ItemTests
 		Assert.False(ai.wallSeen);
 	}
 
-	// AIKart1's rockets and boomerangs in flight.
-	static int Shots (RacingAI ai, string name)
-	{
-		int shots = 0;
-		foreach (GameObject item in GameObject.FindGameObjectsWithTag("Item"))
-			if (item.name == name && (name == "Rocket" ? item.GetComponent<Projectile>().GetSender() : item.GetComponent<RangARang>().GetSender()) == ai.gameObject)
-				shots++;
-		return shots;
-	}
-
 	// The player's kart 100 units ahead of an AI kart: with its rocket weapon cooling down the AI fires the rocket it
 	// holds, one rocket; holding a boomerang (the kart beyond its reach) it fires its rocket weapon alone and keeps the
 	// boomerang.
@@ -363,15 +353,15 @@ public class ItemTests
 		ai.cooldownTimer = 5f;
 		ai.currItem = Item.Rocket;
 		host.Do("frames 1");
-		Assert.Equal(1, Shots(ai, "Rocket"));
+		Assert.Equal(1, Play.Shots(ai.gameObject, "Rocket"));
 		Assert.Equal(Item.NULL, ai.currItem);
 		host.Do("wait 1.5");
 		Target(new Vector3(0f, 0f, -100f), true);
 		ai.tieredWeapon = Item.Rocket;
 		ai.currItem = Item.RangARang;
 		host.Do("frames 1");
-		Assert.Equal(1, Shots(ai, "Rocket"));
-		Assert.Equal(0, Shots(ai, "RangARang"));
+		Assert.Equal(1, Play.Shots(ai.gameObject, "Rocket"));
+		Assert.Equal(0, Play.Shots(ai.gameObject, "RangARang"));
 		Assert.Equal(Item.RangARang, ai.currItem);
 	}
 

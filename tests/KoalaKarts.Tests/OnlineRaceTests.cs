@@ -232,3 +232,118 @@ public class OnlineKartStatusTests
 			Online.Kart(0).GetComponent<OnlineKartItemsController>().tieredWeaponTier == ItemTier.Tier2), 1, 2);
 	}
 }
+
+// The online AI kart (J49: no menu makes one today) in the countdown of an online race: the same scene object on each
+// machine, so its NetworkView is the host's on both, armed with the players' item prefabs.
+public class OnlineAITests
+{
+	static OnlineAI[] Bots (Host host, Vector3 place)
+	{
+		OnlineAI[] bots = new OnlineAI[2];
+		for (int peer = 1; peer <= 2; peer++) {
+			host.Do("peer " + peer);
+			OnlineKartItemsController.ItemObjects arms = Online.Kart(0).GetComponent<OnlineKartItemsController>().Items;
+			GameObject kart = new GameObject("OnlineAIKart");
+			kart.tag = "AI";
+			kart.transform.position = place;
+			kart.AddComponent<Rigidbody>();
+			kart.AddComponent<BoxCollider>();
+			kart.AddComponent<NavMeshAgent>();
+			kart.AddComponent<NetworkView>();
+			foreach (string name in new[] {"SpawnPoint", "MineSpawnPoint", "FlamethrowerPoint", "ProjectileSpawnPoint"}) {
+				Transform point = new GameObject(name).transform;
+				point.parent = kart.transform;
+				point.localPosition = new Vector3(0f, 1.5f, name == "MineSpawnPoint" ? -4f : 8f);
+			}
+			OnlineAI ai = bots[peer - 1] = kart.AddComponent<OnlineAI>();
+			ai.Rocket = arms.Rocket;
+			ai.RangARang = arms.RangARang;
+			ai.Caltrops = arms.Caltrops;
+			ai.Mine = arms.Mine;
+		}
+		host.Do("peer 1", "frames 1");
+		return bots;
+	}
+
+	// The bot 400 units behind Hosty's kart, away from everything else.
+	static Vector3 Aside (Host host)
+	{
+		host.Do("peer 1");
+		return Online.Kart(0).transform.position + new Vector3(0f, 1f, -400f);
+	}
+
+	// The host's bot uses the boomerang it holds: the other machine's bot throws it, and no rocket with it.
+	[Fact]
+	public void HeldBoomerangIsThrownOnTheOtherMachine_WithoutARocket ()
+	{
+		Host host = Online.Race();
+		OnlineAI[] bots = Bots(host, Aside(host));
+		bots[0].currItem = bots[1].currItem = Item.RangARang;
+		bots[0].gameObject.SendMessage("UseItem");
+		host.Do("frames 2", "peer 2");
+		Assert.Equal(1, Play.Shots(bots[1].gameObject, "RangARang"));
+		Assert.Equal(0, Play.Shots(bots[1].gameObject, "Rocket"));
+	}
+
+	// A started bot holding caltrops drops them once: its hands are empty and the other machine has the caltrops.
+	[Fact]
+	public void HeldCaltropsAreDroppedOnce ()
+	{
+		Host host = Online.Race();
+		OnlineAI[] bots = Bots(host, Aside(host));
+		bots[0].hasStarted = true;
+		bots[0].currItem = Item.Caltrops;
+		host.Do("frames 3");
+		Assert.Equal(Item.NULL, bots[0].currItem);
+		host.Do("peer 2");
+		Assert.NotNull(GameObject.Find("Caltrops"));
+	}
+
+	// A started bot with an item box 50 units ahead sees no wall there.
+	[Fact]
+	public void StartedBotSeesNoWallInAnItemBoxAhead ()
+	{
+		Host host = Online.Race();
+		Vector3 box = GameObject.Find("ItemSpawner2").transform.position, away = box - Online.Kart(0).transform.position;
+		away = new Vector3(away.x, 0f, away.z).normalized;
+		OnlineAI[] bots = Bots(host, box + away * 50f);
+		bots[0].transform.rotation = Quaternion.LookRotation(-away);
+		bots[0].hasStarted = true;
+		host.Do("frames 1");
+		Assert.False(bots[0].wallSeen);
+	}
+
+	// Guest's kart (the last the bot looks at) 50 units behind a started bot is out of its rocket's range; turned round,
+	// the bot has it in range.
+	[Fact]
+	public void KartBehindTheBotIsOutOfRange_AheadInRange ()
+	{
+		Host host = Online.Race();
+		host.Do("frames 2");
+		Transform guest = Online.Kart(1).transform;
+		OnlineAI[] bots = Bots(host, guest.position + guest.forward * 50f + Vector3.up);
+		bots[0].transform.rotation = guest.rotation;
+		bots[0].hasStarted = true;
+		host.Do("frames 1");
+		Assert.False(bots[0].enemyInRange);
+		bots[0].transform.rotation = guest.rotation * Quaternion.Euler(0f, 180f, 0f);
+		host.Do("frames 1");
+		Assert.True(bots[0].enemyInRange);
+	}
+
+	// Guest's kart empties the second item box; the host's bot driven onto it then heads for a box that holds an item.
+	[Fact]
+	public void BotAtAnEmptyBoxHeadsForAFullOne ()
+	{
+		Host host = Online.Race();
+		OnlineAI[] bots = Bots(host, Aside(host));
+		Vector3 box = GameObject.Find("ItemSpawner2").transform.position;
+		Online.Place(host, 1, box - Vector3.up);
+		Online.Place(host, 1, box + new Vector3(0f, 0f, 60f));
+		host.Do("peer 1");
+		bots[0].transform.position = box;
+		host.Do("frames 2");
+		Assert.NotEqual("ItemSpawner2", bots[0].closestItemSpawn.name);
+		Assert.NotEqual(Item.NULL, bots[0].closestItemSpawn.GetComponent<OnlineItemSpawner>().GetItem());
+	}
+}

@@ -32,6 +32,16 @@ static class Play
 		return Get<GUITexture>(name).enabled;
 	}
 
+	// The rockets or boomerangs (name "Rocket" or "RangARang") in flight that by sent.
+	public static int Shots (GameObject by, string name)
+	{
+		int shots = 0;
+		foreach (GameObject item in GameObject.FindGameObjectsWithTag("Item"))
+			if (item.name == name && (name == "Rocket" ? item.GetComponent<Projectile>().GetSender() : item.GetComponent<RangARang>().GetSender()) == by)
+				shots++;
+		return shots;
+	}
+
 	public static bool Shows (this Host host, string text)
 	{
 		return host.current.gui.Any(r => r.text != null && r.text.Contains(text));
