@@ -1204,7 +1204,7 @@ public class OnlineAI : MonoBehaviour
         lives--;
         if (lives == 0)
         {
-            (GameObject.Find("GameController")).GetComponent<OfflineController>().totalInPlay -= 1;
+            (GameObject.Find("OnlineGameController")).GetComponent<OnlineController>().playersInPlay -= 1;
             isDestroyed = true;
         }
         else

@@ -260,6 +260,7 @@ public class OnlineAITests
 			ai.RangARang = arms.RangARang;
 			ai.Caltrops = arms.Caltrops;
 			ai.Mine = arms.Mine;
+			ai.hitEffect = ai.Explosion = Online.Kart(0).GetComponent<OnlineKartController>().Explosion;
 		}
 		host.Do("peer 1", "frames 1");
 		return bots;
@@ -283,6 +284,20 @@ public class OnlineAITests
 		host.Do("frames 2", "peer 2");
 		Assert.Equal(1, Play.Shots(bots[1].gameObject, "RangARang"));
 		Assert.Equal(0, Play.Shots(bots[1].gameObject, "Rocket"));
+	}
+
+	// A started bot's last hit of its last life takes it out of the race.
+	[Fact]
+	public void BotOutOfLivesLeavesTheRace ()
+	{
+		Host host = Online.Race();
+		OnlineAI[] bots = Bots(host, Aside(host));
+		bots[0].hasStarted = true;
+		bots[0].lives = 1;
+		bots[0].hits = 1;
+		bots[0].Hit();
+		host.Do("frames 2");
+		Assert.Null(GameObject.Find("OnlineAIKart"));
 	}
 
 	// A started bot holding caltrops drops them once: its hands are empty and the other machine has the caltrops.
