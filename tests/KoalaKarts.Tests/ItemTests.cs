@@ -9,7 +9,7 @@ public class ItemTests
 	static GameObject Player { get { return GameObject.Find("Player"); } }
 	static KartItemsController Items { get { return Play.Get<KartItemsController>("Player"); } }
 
-	// Puts AIKart1 at place (in the player's frame, on the ground) with all its hits, unarmed and still (agent and body);
+	// Puts AIKart1 at place (in the player's frame, on the ground) with all its hits, unarmed (no shield) and still (agent and body);
 	// it runs its own Update only when started. The other AI karts wait, stopped, 300 units behind.
 	static RacingAI Target (Vector3 place, bool started = false)
 	{
@@ -23,6 +23,7 @@ public class ItemTests
 			ai.onCooldown = false;
 			ai.tieredWeapon = Item.NULL;
 			ai.currItem = Item.NULL;
+			if (ai.shieldEnabled) ai.gameObject.SendMessage("DisableShield");
 			ai.hits = 3;
 			Vector3 p = player.position + player.rotation * (i == 1 ? place : new Vector3(i * 30f - 30f, 0f, -300f));
 			ai.transform.position = new Vector3(p.x, ai.transform.position.y, p.z);
@@ -295,6 +296,73 @@ public class ItemTests
 		host.Do("wait 5");
 		Assert.NotEqual(Item.NULL, box.GetItem());
 		Assert.NotNull(box.transform.FindChild("ItemBox"));
+	}
+
+	// An AI kart that drives onto a box the player's kart has just emptied heads for a box that still holds an item.
+	[Fact]
+	public void AI_AtAnEmptyBoxHeadsForAFullOne ()
+	{
+		Host host = Race("Item_BoomBang");
+		RacingAI ai = Target(new Vector3(0f, 0f, -300f));
+		Onto(host, Player, "ItemSpawner2");
+		Onto(host, ai.gameObject, "ItemSpawner2");
+		Assert.Equal(Item.NULL, ai.currItem);
+		Assert.NotEqual("ItemSpawner2", ai.closestItemSpawn.name);
+		Assert.NotEqual(Item.NULL, ai.closestItemSpawn.GetComponent<ItemSpawner>().GetItem());
+	}
+
+	// The player's kart 100 units behind an AI kart is out of its weapon's range; turned round, the AI has it in range.
+	[Fact]
+	public void AI_KartBehindIsOutOfRange_AheadInRange ()
+	{
+		Host host = Race("Item_BoomBang");
+		RacingAI ai = Target(new Vector3(0f, 0f, 100f), true);
+		ai.tieredWeapon = Item.Rocket;
+		ai.enemyInRange = false;
+		host.Do("frames 1");
+		Assert.False(ai.enemyInRange);
+		ai.transform.rotation = Player.transform.rotation * Quaternion.Euler(0f, 180f, 0f);
+		host.Do("frames 1");
+		Assert.True(ai.enemyInRange);
+	}
+
+	// An item box 50 units ahead of an AI kart is no kart to steer round.
+	[Fact]
+	public void AI_SeesNoWallInAnItemBoxAhead ()
+	{
+		Host host = Race("Item_BoomBang");
+		RacingAI ai = Target(new Vector3(0f, 0f, -300f), true);
+		Vector3 box = GameObject.Find("ItemSpawner3").transform.position, away = box - Player.transform.position;
+		away = new Vector3(away.x, 0f, away.z).normalized;
+		ai.transform.position = new Vector3(box.x, ai.transform.position.y, box.z) + away * 50f;
+		ai.transform.rotation = Quaternion.LookRotation(-away);
+		host.Do("frames 1");
+		Assert.False(ai.wallSeen);
+	}
+
+	// The player's kart 100 units ahead of an AI kart: with its rocket weapon cooling down the AI fires the rocket it
+	// holds, one rocket; holding a boomerang (the kart beyond its reach) it fires its rocket weapon alone and keeps the
+	// boomerang.
+	[Fact]
+	public void AI_HeldItemAndTieredWeaponFireApart ()
+	{
+		Host host = Race("Item_BoomBang");
+		RacingAI ai = Target(new Vector3(0f, 0f, -100f), true);
+		ai.tieredWeapon = Item.Rocket;
+		ai.onCooldown = true;
+		ai.cooldownTimer = 5f;
+		ai.currItem = Item.Rocket;
+		host.Do("frames 1");
+		Assert.Equal(1, Play.Shots(ai.gameObject, "Rocket"));
+		Assert.Equal(Item.NULL, ai.currItem);
+		host.Do("wait 1.5");
+		Target(new Vector3(0f, 0f, -100f), true);
+		ai.tieredWeapon = Item.Rocket;
+		ai.currItem = Item.RangARang;
+		host.Do("frames 1");
+		Assert.Equal(1, Play.Shots(ai.gameObject, "Rocket"));
+		Assert.Equal(0, Play.Shots(ai.gameObject, "RangARang"));
+		Assert.Equal(Item.RangARang, ai.currItem);
 	}
 
 	// Three leaves (one from the leaf box, two lying about: an AI kart took the third), then banked: 300 points, Tier 2,
