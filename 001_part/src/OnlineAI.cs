@@ -1220,7 +1220,7 @@ public class OnlineAI : MonoBehaviour
         int mask = 1 << 12;
         int mask2 = 1 << 14;
 
-        if (Physics.Raycast(new Ray(transform.position, transform.forward), out hit, Mathf.Infinity, mask))
+        if (Physics.Raycast(transform.position, transform.forward, out hit, Mathf.Infinity, mask))
         {
             if (hit.distance < 100)
             {
@@ -1230,7 +1230,7 @@ public class OnlineAI : MonoBehaviour
         }
 
 
-        if (Physics.Raycast(new Ray(transform.position, transform.forward), out hit, Mathf.Infinity, mask2))
+        if (Physics.Raycast(transform.position, transform.forward, out hit, Mathf.Infinity, mask2))
         {
             if (hit.distance < 25)
             {

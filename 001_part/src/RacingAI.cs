@@ -1497,13 +1497,13 @@ public class RacingAI : MonoBehaviour
 
         RaycastHit hit;
 
-        if(Physics.Raycast(new Ray(transform.position, transform.forward), out hit, Mathf.Infinity, playerMask) && hit.distance <100)
+        if(Physics.Raycast(transform.position, transform.forward, out hit, Mathf.Infinity, playerMask) && hit.distance <100)
         {
             wallSeen = true;
             newPath();
         }
 
-        if(Physics.Raycast(new Ray(transform.position, transform.forward), out hit, Mathf.Infinity, aiMask))
+        if(Physics.Raycast(transform.position, transform.forward, out hit, Mathf.Infinity, aiMask))
         {
             if(hit.distance < 25)
             {

@@ -59,7 +59,7 @@ namespace UnityEngine
 		}
 
 		// The nearest hit along the ray. A collider that holds the ray's origin is not hit (as in Unity).
-		static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
+		public static bool Raycast (Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask)
 		{
 			hitInfo = new RaycastHit();
 			bool found = false;
