@@ -32,7 +32,7 @@ static class Play
 		return Get<GUITexture>(name).enabled;
 	}
 
-	// The rockets or boomerangs (name "Rocket" or "RangARang") in flight that by sent.
+	// The rockets or boomerangs (name "Rocket" or "RangARang") in flight that the kart by sent.
 	public static int Shots (GameObject by, string name)
 	{
 		int shots = 0;
