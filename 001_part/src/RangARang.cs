@@ -73,10 +73,9 @@ public class RangARang : MonoBehaviour
             }
             
             if (gameObject == null) { return; }
-            // The end point is recomputed from the sender's current transform every frame, so the
-            // return leg follows the sender as it moves. This replaces the target position
-            // assigned just above.
-            endPoint = CalculateRandomEndPoint();
+            // Without a target the end point is recomputed from the sender's current transform
+            // every frame, so the return leg follows the sender as it moves.
+            if (target == null) { endPoint = CalculateRandomEndPoint(); }
             Vector3 p = Bezier(startPoint, controlPoint, endPoint, bezierTime);
             transform.position = p;
         }

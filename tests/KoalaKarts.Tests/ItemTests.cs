@@ -98,12 +98,23 @@ public class ItemTests
 		Assert.Null(GameObject.Find("Rocket"));
 	}
 
-	// The boomerang bends: with a target found it passes 21.6 units left and 63.3 ahead of the kart half way.
+	// The boomerang bends: an AI kart 21.6 units left and 63.3 ahead, where its curve passes half way when it finds no
+	// target, is hit.
 	[Fact]
 	public void J22_RangARangHitsAIKartOnItsCurve ()
 	{
 		Host host = Play.OfflineRace(item: "Item_RangARang");
 		RacingAI ai = Target(new Vector3(-21.6f, 0f, 63.3f));
+		host.Do("tap Use Preselected Weapon", "wait 1");
+		Assert.Equal(2, ai.hits);
+	}
+
+	// An AI kart in the fan off to the right, away from the untargeted curve: the boomerang homes on it.
+	[Fact]
+	public void J22_RangARangHomesOnAIKartItFound ()
+	{
+		Host host = Play.OfflineRace(item: "Item_RangARang");
+		RacingAI ai = Target(new Vector3(20f, 0f, 60f));
 		host.Do("tap Use Preselected Weapon", "wait 1");
 		Assert.Equal(2, ai.hits);
 	}
