@@ -23,6 +23,14 @@ public class WaterTrigger : MonoBehaviour
 		}
 	}
 	
+	void OnTriggerExit(Collider other)
+	{	
+		if(other.gameObject.tag == "MainCamera"){
+			WaterEffectsOff();
+			other.GetComponent<Kamera>().AboveWater();
+		}
+	}
+	
 	public void WaterEffectsOn()
 	{
 		waterOverlay.active = true;

@@ -234,6 +234,9 @@ public class OfflineRaceTests
 		host.Do("hold Accelerate", "wait 4");
 		Assert.True(GameObject.Find("WaterOverlay") != null);
 		Assert.Equal(0.03f, RenderSettings.fogDensity, 3);
+		host.Do("wait 3");	// on through the pool's far side: the camera leaves the water
+		Assert.False(GameObject.Find("WaterOverlay") != null);
+		Assert.Equal(0f, RenderSettings.fogDensity);
 	}
 
 	[Fact]
