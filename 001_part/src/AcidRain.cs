@@ -27,7 +27,8 @@ public class AcidRain : MonoBehaviour {
 	bool	used			= false;
 	bool	instantiated	= false;
 	float	angleMax		= 60;
-	float	fallbackTimer	= 8;
+	float	fallbackTimer	= 8 + delay;
+	float	aimTimer		= delay;
 	float	startingAngle	= 0;
 	float aimValue			= 0;
 	float translateValue	= 0;
@@ -67,7 +68,8 @@ public class AcidRain : MonoBehaviour {
 	{
 		if (!usedByAI)
 		{
-			if (!instantiated)
+			aimTimer -= Time.deltaTime;
+			if (!instantiated && aimTimer <= 0)
 			{
 				instantiatedAcidRain = (GameObject)Instantiate(actualAcidRain, transform.position, Quaternion.Euler(90, 0, 0));
 			
@@ -173,7 +175,7 @@ public class AcidRain : MonoBehaviour {
 			temp = new Vector3(transform.position.x,sender.transform.position.y,transform.position.z);
 			dir = temp-sender.transform.position;
 			dir.Normalize();
-			transform.Translate(dir*t,Space.Self);
+			transform.Translate(dir*t,Space.World);
 			
 
 			Vector3 temp2 = new Vector3(transform.position.x,sender.transform.position.y,transform.position.z);
@@ -183,7 +185,7 @@ public class AcidRain : MonoBehaviour {
 			//translate back if too close or too far
 			if (dist<MIN_AIM_DISTANCE || dist > range + MAX_AIM_MODIFIER)
 			{
-				transform.Translate(dir*-t,Space.Self);
+				transform.Translate(dir*-t,Space.World);
 			}
 		}
 	}

@@ -194,17 +194,31 @@ public class ItemTests
 		Assert.Same(Player.transform, GameObject.Find("Flamethrower").transform.parent);
 	}
 
-	// The rain falls 124.6 units ahead (100 + range / 4); the kart faces away from the pool, whose air would hold it up.
+	// The rain falls 124.6 units ahead (100 + range / 4) once the 3 s to aim it are over; the kart faces away from the
+	// pool, whose air would hold it up.
 	[Fact]
 	public void J28_AcidRainHitsAIKartUnderItAgainAndAgain ()
 	{
 		Host host = Play.OfflineRace(item: "Item_AcidRain");
 		Player.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
 		RacingAI ai = Target(new Vector3(0f, 0f, 124.6f), true);
-		host.Do("tap Use Preselected Weapon", "wait 1.2");
+		host.Do("tap Use Preselected Weapon", "wait 2.8");
+		Assert.Equal(3, ai.hits);
+		host.Do("wait 1.4");
 		Assert.Equal(2, ai.hits);
 		host.Do("wait 1");
 		Assert.Equal(1, ai.hits);
+	}
+
+	// Held left, the aim turns 60 degrees, as far as it goes: the rain falls there.
+	[Fact]
+	public void J28_AcidRainFallsWhereThePlayerAims ()
+	{
+		Host host = Play.OfflineRace(item: "Item_AcidRain");
+		Player.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
+		RacingAI ai = Target(new Vector3(-107.9f, 0f, 62.3f), true);
+		host.Do("hold AimAxisX -1", "tap Use Preselected Weapon", "wait 4.2");
+		Assert.Equal(2, ai.hits);
 	}
 
 	[Fact]

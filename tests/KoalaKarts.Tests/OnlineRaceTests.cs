@@ -196,7 +196,8 @@ public class OnlineRaceTests
 // Issue 8's rules of OnlineKartStatus: every machine counts the same hits, lives, leaves and points.
 public class OnlineKartStatusTests
 {
-	// Hosty's acid rain, its tiered weapon, falls 124 units ahead of it, where Guest's kart waits on the ground.
+	// Hosty's acid rain, its tiered weapon, falls 124 units ahead of it once the 3 s to aim it are over, where Guest's
+	// kart waits on the ground.
 	[Fact]
 	public void ThreeHitsCostALife_AndRespawn_OnEveryMachine ()
 	{
@@ -207,7 +208,7 @@ public class OnlineKartStatusTests
 		Transform hosty = Online.Kart(0).transform;
 		Vector3 rain = hosty.position + hosty.forward * 124f;
 		Online.Place(host, 1, new Vector3(rain.x, GameObject.Find("ItemSpawner1").transform.position.y - 1f, rain.z));
-		host.Do("peer 1", "tap Use Preselected Weapon", "wait 1");
+		host.Do("peer 1", "tap Use Preselected Weapon", "wait 4");
 		Online.OnEach(host, () => Assert.True(Online.Status(1).GetHits() == 2 && Online.Status(1).GetLives() == 3), 1, 2);
 		host.Do("wait 2");
 		Online.OnEach(host, () => Assert.True(Online.Status(1).GetHits() == 3 && Online.Status(1).GetLives() == 2 &&
