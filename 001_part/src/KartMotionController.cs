@@ -266,6 +266,10 @@ public class KartMotionController : MonoBehaviour {
 					r_HitWall = false;
 				}
 			}
+			// During a Stop forward speed is held at zero here too, before it is written below.
+			if( stop_time > 0.0f ){
+				vel_forward = 0.0f;
+			}
 
 			// Turns the scalar speeds into a world velocity along the ground-aligned axes, scaled
 			// by 40; for example, vel_forward 2 on flat ground gives 80 along the kart's forward.

@@ -136,6 +136,21 @@ public class OfflineRaceTests
 		Assert.True(wheel.active);
 	}
 
+	// Hovering out of an AI kart's caltrops stops the kart for half a second (KartMotionController.Stop).
+	[Fact]
+	public void J17_HoveringOutOfCaltropsStopsTheKart ()
+	{
+		Host host = RaceKit.Calm();
+		host.Do("tap Toggle Kart Mode", "wait 1.5", "hold Move Hoverkraft Forward", "wait 1");
+		RaceKit.Spike(host);
+		host.Do("wait 0.3");
+		Vector3 stopped = RaceKit.Player.transform.position;
+		host.Do("wait 0.2");
+		Assert.True(RaceKit.Flat(stopped, RaceKit.Player.transform.position) < 0.5f);
+		host.Do("wait 1");
+		Assert.True(RaceKit.Flat(stopped, RaceKit.Player.transform.position) > 10f);
+	}
+
 	[Fact]
 	public void J18_FallingBelowTheBlastLineCostsALifeAndPutsTheKartBack ()
 	{
