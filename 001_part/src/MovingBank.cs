@@ -57,6 +57,7 @@ public class MovingBank : MonoBehaviour {
 			
 		} else {
 			float speeed = 20;
+			ray = new Ray(transform.position, Vector3.down);
 			if(Physics.Raycast(ray, out groundHit)){
 				transform.rotation = Quaternion.FromToRotation(Vector3.up, groundHit.normal) * transform.rotation;
 				
