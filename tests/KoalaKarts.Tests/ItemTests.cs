@@ -323,13 +323,11 @@ public class ItemTests
 	}
 
 	// Three leaves (one from the leaf box, two lying about: an AI kart took the third), then banked: 300 points, Tier 2,
-	// and the weapon's cooldown over at once. The boomerangs the AI karts threw before they were held still home on the
-	// player's kart: they are let land first.
+	// and the weapon's cooldown over at once.
 	[Fact]
 	public void J36_LeavesBankedIntoPointsAndNextTier ()
 	{
 		Host host = Race("Item_BoomBang");
-		host.Do("wait 1");
 		KartStatus status = Player.GetComponent<KartStatus>();
 		Vector3 start = Player.transform.position;
 		host.Do("tap Use Preselected Weapon");

@@ -19,6 +19,11 @@ static class Play
 		Host host = new Host();
 		host.Do("seed 1", "click Start_Play", "click SP_Single", "click " + koala, "click Char_Next", "click " + kart, "click Kart_Next",
 			"click " + item, "click Item_Next", "click " + stage, "click Stage_Next", "wait 6");
+		// The boomerangs the AI karts threw in the race's first second home on the player's kart: they are put away and
+		// the kart starts afresh, so that each test's own steps act alone.
+		foreach (RangARang rang in Object.FindObjectsOfType(typeof(RangARang))) rang.gameObject.active = false;
+		GameObject.Find("Player").GetComponent<KartStatus>().Respawn();
+		host.Do("frames 1");
 		return host;
 	}
 
