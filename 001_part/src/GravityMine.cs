@@ -77,6 +77,7 @@ public class GravityMine : MonoBehaviour
         //Instantiate explosion
 		GameObject pSplosion = (GameObject)Instantiate(explosion,transform.position,Quaternion.identity);
         Destroy(pSplosion,1.5f);
+		initialized = false;
 
 		GameObject[] inSplosionRange = FindAffectedTargets();
 
@@ -173,7 +174,7 @@ public class GravityMine : MonoBehaviour
     /// <param name="col">Other.</param>
     void OnTriggerEnter(Collider col) 
     {
-		if(itemTier == ItemTier.Tier3)
+		if(initialized && itemTier == ItemTier.Tier3)
 		{
 			if (col.gameObject.tag == "Kart" || col.gameObject.tag == "AI")
 			{

@@ -419,6 +419,10 @@ public class KartGUIController : MonoBehaviour
         if (daTimeA == daTimeB || daTimeA == 0)
         {
             GameObject.Find("CoolDown_Ready").GetComponent<GUITexture>().enabled = true;
+            for (int i = 0; i < 31; i++)
+            {
+                dacooldown[i].GetComponent<GUITexture>().enabled = false;
+            }
         }
         else
         {

@@ -345,6 +345,10 @@ public class OnlineKartGUIController : MonoBehaviour {
 			if (currentWindow == baseWindow || currentWindow == 0)
 			{
 				GameObject.Find("CoolDown_Ready").GetComponent<GUITexture>().enabled = true;
+				for(int i = 0; i < 31; i++)
+				{
+					dacooldown[i].GetComponent<GUITexture>().enabled = false;
+				}
 			}
 			else
 			{

@@ -90,6 +90,7 @@ public class Projectile : MonoBehaviour {
         //Instantiate the explosion object at the rocket's location
         GameObject explode = (GameObject)Instantiate(explosion, transform.position, Quaternion.identity);
         explosionSound.Play();
+        initialized = false;
         //Find the targets whose distance to this projectile is less than its explosion radius and not the sender
         GameObject[] targets = FindAffectedTargets();
 		// A Kart-tagged object is treated as an offline kart if it has KartItemsController,
@@ -142,7 +143,7 @@ public class Projectile : MonoBehaviour {
     {
 		// Touching the sender, as happens at launch, is ignored. Any other collider, including
 		// track geometry, detonates the rocket.
-		if(col.gameObject != sender){
+		if(initialized && col.gameObject != sender){
 		Explode();
 		}
     }
