@@ -99,12 +99,23 @@ public class ItemTests
 		Assert.Null(GameObject.Find("Rocket"));
 	}
 
-	// The boomerang bends: with a target found it passes 21.6 units left and 63.3 ahead of the kart half way.
+	// The boomerang bends: an AI kart 21.6 units left and 63.3 ahead, where its curve passes half way when it finds no
+	// target, is hit.
 	[Fact]
 	public void J22_RangARangHitsAIKartOnItsCurve ()
 	{
 		Host host = Play.OfflineRace(item: "Item_RangARang");
 		RacingAI ai = Target(new Vector3(-21.6f, 0f, 63.3f));
+		host.Do("tap Use Preselected Weapon", "wait 1");
+		Assert.Equal(2, ai.hits);
+	}
+
+	// An AI kart in the fan off to the right, away from the untargeted curve: the boomerang homes on it.
+	[Fact]
+	public void J22_RangARangHomesOnAIKartItFound ()
+	{
+		Host host = Play.OfflineRace(item: "Item_RangARang");
+		RacingAI ai = Target(new Vector3(20f, 0f, 60f));
 		host.Do("tap Use Preselected Weapon", "wait 1");
 		Assert.Equal(2, ai.hits);
 	}
@@ -184,17 +195,31 @@ public class ItemTests
 		Assert.Same(Player.transform, GameObject.Find("Flamethrower").transform.parent);
 	}
 
-	// The rain falls 124.6 units ahead (100 + range / 4); the kart faces away from the pool, whose air would hold it up.
+	// The rain falls 124.6 units ahead (100 + range / 4) once the 3 s to aim it are over; the kart faces away from the
+	// pool, whose air would hold it up.
 	[Fact]
 	public void J28_AcidRainHitsAIKartUnderItAgainAndAgain ()
 	{
 		Host host = Play.OfflineRace(item: "Item_AcidRain");
 		Player.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
 		RacingAI ai = Target(new Vector3(0f, 0f, 124.6f), true);
-		host.Do("tap Use Preselected Weapon", "wait 1.2");
+		host.Do("tap Use Preselected Weapon", "wait 2.8");
+		Assert.Equal(3, ai.hits);
+		host.Do("wait 1.4");
 		Assert.Equal(2, ai.hits);
 		host.Do("wait 1");
 		Assert.Equal(1, ai.hits);
+	}
+
+	// Held left, the aim turns 60 degrees, as far as it goes: the rain falls there.
+	[Fact]
+	public void J28_AcidRainFallsWhereThePlayerAims ()
+	{
+		Host host = Play.OfflineRace(item: "Item_AcidRain");
+		Player.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
+		RacingAI ai = Target(new Vector3(-107.9f, 0f, 62.3f), true);
+		host.Do("hold AimAxisX -1", "tap Use Preselected Weapon", "wait 4.2");
+		Assert.Equal(2, ai.hits);
 	}
 
 	[Fact]
