@@ -125,11 +125,11 @@ public class GravityMine : MonoBehaviour
             }
 			else if(gameObject)
 			{
-				RacingAI data2= objectInRange.GetComponent<RacingAI>();
-				if(data2 != null && !data2.shieldEnabled)
+				RacingAI aiData= objectInRange.GetComponent<RacingAI>();
+				if(aiData != null && !aiData.shieldEnabled)
 				{
 					{
-						data2.Hit(sender);
+						aiData.Hit(sender);
 					}		
 				}
 			}

@@ -40,22 +40,22 @@ public class Hammer : MonoBehaviour {
 
 		//Make the actual hammer
 		Transform flamethrowerPoint = sender.transform.FindChild("FlamethrowerPoint");
-		GameObject hammerPlanX = (GameObject)Instantiate(actualHammer, flamethrowerPoint.position, sender.transform.rotation);
-		hammerPlanX.name = "Hammer";
+		GameObject hammerPlane = (GameObject)Instantiate(actualHammer, flamethrowerPoint.position, sender.transform.rotation);
+		hammerPlane.name = "Hammer";
 		
 		// Set the plane's position
-		hammerPlanX.transform.position = new Vector3(hammerPlanX.transform.position.x, hammerPlanX.transform.position.y, hammerPlanX.transform.position.z);
+		hammerPlane.transform.position = new Vector3(hammerPlane.transform.position.x, hammerPlane.transform.position.y, hammerPlane.transform.position.z);
 		
 		// Rotate the plane towards the player
-		hammerPlanX.transform.Rotate(new Vector3(0, -90,0));
+		hammerPlane.transform.Rotate(new Vector3(0, -90,0));
 		
 		// Scale steh plane to be more visible (May need to adjust scaling for different sized planes)
-		hammerPlanX.transform.localScale = new Vector3(scale, scale, scale);
+		hammerPlane.transform.localScale = new Vector3(scale, scale, scale);
 		
 		// Set the plane to be a child of the object that called this script
-		hammerPlanX.transform.parent = sender.transform;
+		hammerPlane.transform.parent = sender.transform;
 		
-		Destroy(hammerPlanX, 0.8f);
+		Destroy(hammerPlane, 0.8f);
 		Destroy(gameObject, 0.8f);
 	}
 	

@@ -292,10 +292,10 @@ public class OfflineController : MonoBehaviour
         maxAILife = new int[5];
         for (int uh_huh = 0; uh_huh < 5; ++uh_huh)
         {
-            string clone;
-            int obj = uh_huh + 1;
-            clone = "AIKart" + obj;
-            maxAILife[uh_huh] = GameObject.Find(clone).GetComponent<RacingAI>().GetLives();
+            string aiKartName;
+            int kartNumber = uh_huh + 1;
+            aiKartName = "AIKart" + kartNumber;
+            maxAILife[uh_huh] = GameObject.Find(aiKartName).GetComponent<RacingAI>().GetLives();
         }
 
         daliveshad = new GameObject[6];
@@ -473,13 +473,13 @@ public class OfflineController : MonoBehaviour
             kk_voices.OnWin(character);
         }
 
-        GameObject[] objects = GameObject.FindGameObjectsWithTag("Kart");
-        foreach (GameObject x in objects)
+        GameObject[] karts = GameObject.FindGameObjectsWithTag("Kart");
+        foreach (GameObject x in karts)
         {
             Destroy(x);
         }
-        GameObject[] objects2 = GameObject.FindGameObjectsWithTag("AI");
-        foreach (GameObject y in objects2)
+        GameObject[] aiKarts = GameObject.FindGameObjectsWithTag("AI");
+        foreach (GameObject y in aiKarts)
         {
             Destroy(y);
         }

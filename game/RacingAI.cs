@@ -152,8 +152,8 @@ public class RacingAI : MonoBehaviour
         nma = GetComponent<NavMeshAgent>();
         nma.autoBraking = true;
 
-        int num = Random.Range(1, 8 + 1);
-        switch (num)
+        int weaponRoll = Random.Range(1, 8 + 1);
+        switch (weaponRoll)
         {
             case 1://Rocket
                 setTieredItem(Item.Rocket);
@@ -750,10 +750,10 @@ public class RacingAI : MonoBehaviour
         Quaternion rightRotation_1 = Quaternion.AngleAxis(halfFOV, Vector3.up);
 
         Vector3 leftRayDirection_1 = leftRotation_1 * this.transform.forward * 10f;
-        Vector3 rightRayLeftDirection_2 = rightRotation_1 * this.transform.forward * 10f;
+        Vector3 rightRayDirection_1 = rightRotation_1 * this.transform.forward * 10f;
 
         //The wider this is, the larger the FOV.
-        float bound = Vector3.Angle(leftRayDirection_1 * 15, rightRayLeftDirection_2 * 15);
+        float bound = Vector3.Angle(leftRayDirection_1 * 15, rightRayDirection_1 * 15);
 
         float distance;
         if (closestEnemy != null)
@@ -784,32 +784,32 @@ public class RacingAI : MonoBehaviour
 
     void attack()
     {
-        float halfFOV = totalFOV / 4.0f;
-        float quarterFov = totalFOV / 5.0f;
-        float eigthFOV = totalFOV / 6.0f;
-        Quaternion leftRotation_1 = Quaternion.AngleAxis(-halfFOV, Vector3.up);
-        Quaternion rightRotation_1 = Quaternion.AngleAxis(halfFOV, Vector3.up);
+        float attackVisionAngle1 = totalFOV / 4.0f;
+        float attackVisionAngle2 = totalFOV / 5.0f;
+        float attackVisionAngle3 = totalFOV / 6.0f;
+        Quaternion leftRotation_1 = Quaternion.AngleAxis(-attackVisionAngle1, Vector3.up);
+        Quaternion rightRotation_1 = Quaternion.AngleAxis(attackVisionAngle1, Vector3.up);
 
-        Quaternion leftRotation_2 = Quaternion.AngleAxis(-quarterFov, Vector3.up);
-        Quaternion rightRotation_2 = Quaternion.AngleAxis(quarterFov, Vector3.up);
+        Quaternion leftRotation_2 = Quaternion.AngleAxis(-attackVisionAngle2, Vector3.up);
+        Quaternion rightRotation_2 = Quaternion.AngleAxis(attackVisionAngle2, Vector3.up);
 
-        Quaternion leftRotation_3 = Quaternion.AngleAxis(-eigthFOV, Vector3.up);
-        Quaternion rightRotation_3 = Quaternion.AngleAxis(eigthFOV, Vector3.up);
+        Quaternion leftRotation_3 = Quaternion.AngleAxis(-attackVisionAngle3, Vector3.up);
+        Quaternion rightRotation_3 = Quaternion.AngleAxis(attackVisionAngle3, Vector3.up);
 
         Vector3 leftRayDirection_1 = leftRotation_1 * this.transform.forward * 10f;
-        Vector3 rightRayLeftDirection_2 = rightRotation_1 * this.transform.forward * 10f;
+        Vector3 rightRayDirection_1 = rightRotation_1 * this.transform.forward * 10f;
 
         Vector3 leftRayDirection_2 = leftRotation_2 * this.transform.forward * 9f;
-        Vector3 rightRayLeftDirection_3 = rightRotation_2 * this.transform.forward * 9f;
+        Vector3 rightRayDirection_2 = rightRotation_2 * this.transform.forward * 9f;
 
         Vector3 leftRayDirection_3 = leftRotation_3 * this.transform.forward * 7f;
-        Vector3 rightRayLeftDirection_4 = rightRotation_3 * this.transform.forward * 7f;
+        Vector3 rightRayDirection_3 = rightRotation_3 * this.transform.forward * 7f;
 
         float distance = Vector3.Distance(closestEnemy.transform.position, this.transform.position);
         float angle = Vector3.Angle(this.transform.forward, closestEnemy.transform.position - this.transform.position);
-        float bound_1 = Vector3.Angle(leftRayDirection_1 * 15, rightRayLeftDirection_2 * 15);
-        float bound_2 = Vector3.Angle(leftRayDirection_3 * 7, rightRayLeftDirection_4 * 7);
-        float bound_3 = Vector3.Angle(leftRayDirection_2 * 7, rightRayLeftDirection_3 * 7);
+        float bound_1 = Vector3.Angle(leftRayDirection_1 * 15, rightRayDirection_1 * 15);
+        float bound_2 = Vector3.Angle(leftRayDirection_3 * 7, rightRayDirection_3 * 7);
+        float bound_3 = Vector3.Angle(leftRayDirection_2 * 7, rightRayDirection_2 * 7);
         if (enemyFound)
         {
 
@@ -915,7 +915,7 @@ public class RacingAI : MonoBehaviour
 
     GameObject findclosestItemSpawn()
     {
-        float closestBlock = Mathf.Infinity;
+        float shortestDistance = Mathf.Infinity;
 
         GameObject[] items = GameObject.FindGameObjectsWithTag("ItemSpawn");
 
@@ -933,16 +933,16 @@ public class RacingAI : MonoBehaviour
             var squareDistance = distance.sqrMagnitude;
             for (int i=0; i < items.Length; i++)
             {
-                Item thesetieredWeapon =items[i].GetComponent<ItemSpawner>().GetItem();
-                if (thesetieredWeapon == Item.NULL)
+                Item spawnItem =items[i].GetComponent<ItemSpawner>().GetItem();
+                if (spawnItem == Item.NULL)
                 {
                 itemSpawnList.Remove(items[i]);
 
                 }
-                else if (squareDistance < closestBlock && thesetieredWeapon != Item.NULL && items[i] == item)
+                else if (squareDistance < shortestDistance && spawnItem != Item.NULL && items[i] == item)
                 {
                     closestItemSpawn = item;
-                    closestBlock = squareDistance;
+                    shortestDistance = squareDistance;
                 }
             }
             if (item != null)
@@ -982,10 +982,9 @@ public class RacingAI : MonoBehaviour
 
     void respawn()
     {
-        var nodearr = nodeList.ToArray();
-        int randnum = UnityEngine.Random.Range(0, nodearr.Length);
-        GameObject o = nodeList[randnum];
-        respawnPosition = o.transform.position;
+        int randnum = UnityEngine.Random.Range(0, nodeList.Count);
+        GameObject respawnNode = nodeList[randnum];
+        respawnPosition = respawnNode.transform.position;
         hits = 3;
         currLeaf = 0;
 
