@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 public class OnlineItemSpawner : MonoBehaviour {
@@ -18,8 +17,6 @@ public class OnlineItemSpawner : MonoBehaviour {
 
 	public DataController DaController;
 
-	private static Dictionary<string, int> an;
-	
 	void Start() {
 
 		DaController = GameObject.Find("DataController").GetComponent<DataController>();
@@ -110,8 +107,7 @@ public class OnlineItemSpawner : MonoBehaviour {
 	
 		// The spawner knows what it contains
 		currentItem = thisItem;
-		string reString = thisItem.ToString();
-		networkView.RPC("CanonizeItem", RPCMode.Others, reString);
+		networkView.RPC("CanonizeItem", RPCMode.Others, thisItem.ToString());
 		
 	}
 	

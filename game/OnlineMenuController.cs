@@ -336,7 +336,7 @@ public class OnlineMenuController : MonoBehaviour {
                           "\nCurrent Players:" + PlayerList ,daSwellTextStyle);
 				
 					for(int j = 0; j < DaController.onlinePlayerHandles.Count; j++){
-						if((int)DaController.onlineTieredItems[j] == 0){
+						if(DaController.onlineTieredItems[j] == Item.NULL){
 							itemsSet = false;
 						}
 					}
@@ -957,18 +957,15 @@ public class OnlineMenuController : MonoBehaviour {
 	}
 	
 	void TellThemAboutMyCharacter(){
-		var chalchiuhtlicue = myChar.ToString();
-		networkView.RPC("RegisterClientCharacter", RPCMode.Server, chalchiuhtlicue ,  DaController.onlinePlayerNumber);
+		networkView.RPC("RegisterClientCharacter", RPCMode.Server, myChar.ToString() ,  DaController.onlinePlayerNumber);
 	}
 	
 	void TellThemAboutMyKart(){
-		var chalchiuhtlicue = myKart.ToString();
-		networkView.RPC("RegisterClientKart", RPCMode.Server, chalchiuhtlicue ,  DaController.onlinePlayerNumber);
+		networkView.RPC("RegisterClientKart", RPCMode.Server, myKart.ToString() ,  DaController.onlinePlayerNumber);
 	}
 	
 	void TellThemAboutMyItem(){
-		var chalchiuhtlicue = myItem.ToString();
-		networkView.RPC("RegisterClientItem", RPCMode.Server, chalchiuhtlicue ,  DaController.onlinePlayerNumber);
+		networkView.RPC("RegisterClientItem", RPCMode.Server, myItem.ToString() ,  DaController.onlinePlayerNumber);
 	}
 	
 	[RPC]

@@ -16,7 +16,7 @@ public class RangARang : MonoBehaviour
 	ItemTier itemTier;
 	private const float CONVERSION_FACTOR = 3.28f;
 
-	float[] tierRange = { 98.4f, 131.2f, 164.0f };
+	float[] tierRange = { 30*CONVERSION_FACTOR, 40*CONVERSION_FACTOR, 50*CONVERSION_FACTOR };
 	float range;
     float fov = 60.0f;
 
@@ -76,8 +76,7 @@ public class RangARang : MonoBehaviour
             // Without a target the end point is recomputed from the sender's current transform
             // every frame, so the return leg follows the sender as it moves.
             if (target == null) { endPoint = CalculateRandomEndPoint(); }
-            Vector3 p = Bezier(startPoint, controlPoint, endPoint, bezierTime);
-            transform.position = p;
+            transform.position = Bezier(startPoint, controlPoint, endPoint, bezierTime);
         }
     }
 
@@ -97,20 +96,18 @@ public class RangARang : MonoBehaviour
 		for(int i = 0; i < 30; i++) {
 			if (Physics.Raycast(position, forwardDir, out hit, range))
 			{
-				GameObject x = hit.collider.gameObject;
-				if (x.tag == "Kart" || x.tag == "AI" || x.tag == "DEBUGKART") {
+				GameObject hitObject = hit.collider.gameObject;
+				if (hitObject.tag == "Kart" || hitObject.tag == "AI" || hitObject.tag == "DEBUGKART") {
 					// Only the first collider each ray meets counts, so a racer behind a wall or
 					// another kart is not found. Duplicates from neighbouring rays are dropped.
-					if (x != sender && !targets.Contains(x))
-						targets.Add(x);
+					if (hitObject != sender && !targets.Contains(hitObject))
+						targets.Add(hitObject);
 				}
 			}
 			forwardDir = incRot * forwardDir;
 		} 
 		
-		GameObject endPoint = GetClosestTarget (targets);
-		
-        return endPoint;
+        return GetClosestTarget (targets);
 	}
 
     GameObject GetClosestTarget(List<GameObject> targets) {

@@ -12,10 +12,9 @@ public partial class UnderWater : UnityEngine.MonoBehaviour
 
 	public virtual void Update ()
 	{
-		bool submerged = true;
 		if (this.transform.position.y < waterLevel != isUnderWater) {
 			isUnderWater = this.transform.position.y < waterLevel;
-            if (isUnderWater == submerged)
+            if (isUnderWater)
                 SetUnderWater();
             else if (!isUnderWater)
                 SetNormal();
