@@ -17,11 +17,11 @@ public class KartWheelPhysics : MonoBehaviour {
 
 	private void FixedUpdate () {
 		RaycastHit hit;
-		Vector3 origin = transform.position + (Vector3.up * 6f);
+		Vector3 origin = transform.position + (Vector3.up * ABOVE_DISTANCE);
 		const int collisionMask = 1024;
-		if (Physics.Raycast (new Ray (origin, Vector3.down), out hit, 10f, collisionMask)) {
+		if (Physics.Raycast (new Ray (origin, Vector3.down), out hit, ABOVE_DISTANCE + BELOW_DISTANCE, collisionMask)) {
 			SurfaceNormal = hit.normal;
-			Distance = hit.distance - 6f;
+			Distance = hit.distance - ABOVE_DISTANCE;
 			HitDetected = true;
 
 			if (Distance > -0.05f && Distance < 0.05f) {
@@ -44,6 +44,6 @@ public class KartWheelPhysics : MonoBehaviour {
 			color = Color.green;
 			break;
 		}
-		Debug.DrawRay (transform.position + (Vector3.up * 6f), Vector3.down * 6f, color);
+		Debug.DrawRay (transform.position + (Vector3.up * ABOVE_DISTANCE), Vector3.down * ABOVE_DISTANCE, color);
 	}
 }

@@ -34,8 +34,6 @@ public class OnlineKartGUIController : MonoBehaviour {
 	private OnlineController	daOnline;
 	
 	
-	public OnlineKartGUIController() {}
-	
 	// Use this for initialization
 	void Start () {
 

@@ -17,11 +17,10 @@ public class Projectile : MonoBehaviour {
 
     /// <summary>
     /// Both arrays are indexed by the tier cast to int, so a tier whose int value is outside 0 to 2
-    /// throws IndexOutOfRangeException. The figures are the metre values in the comments times
-    /// CONVERSION_FACTOR, e.g. 80 × 3.28 = 262.4.
+    /// throws IndexOutOfRangeException.
     /// </summary>
-    float[] tierRange = {262.4f, 328f,393.6f}; //range  projectile will fly, 80-120 meters
-    float[] tierRadius = {65.6f, 98.4f, 131.2f}; //radius of explosion damage, 20-40 meters
+    float[] tierRange = {80*CONVERSION_FACTOR, 100*CONVERSION_FACTOR, 120*CONVERSION_FACTOR}; //range  projectile will fly, 80-120 meters
+    float[] tierRadius = {20*CONVERSION_FACTOR, 30*CONVERSION_FACTOR, 40*CONVERSION_FACTOR}; //radius of explosion damage, 20-40 meters
     float ProjectileSpeed = 500f;
 	float range, radius;
 
@@ -33,7 +32,7 @@ public class Projectile : MonoBehaviour {
     public AudioSource explosionSound;
 
     GameObject sender;
-    float traveledDistance;
+    float traveledDistanceSqr;
     float rangeSqr;
     float radiusSqr;
 
@@ -77,10 +76,8 @@ public class Projectile : MonoBehaviour {
             // overwritten on the next frame.
             rigidbody.velocity = direction * ProjectileSpeed;
             currentPosition = transform.position;
-            // Despite its name, this holds the squared straight-line distance from the launch
-            // point, not the length of the path flown.
-            traveledDistance = (currentPosition - startPosition).sqrMagnitude;
-            if (traveledDistance > rangeSqr) {
+            traveledDistanceSqr = (currentPosition - startPosition).sqrMagnitude;
+            if (traveledDistanceSqr > rangeSqr) {
                 Explode();
             }
 		}
@@ -120,9 +117,7 @@ public class Projectile : MonoBehaviour {
         GameObject[] CPUKarts = GameObject.FindGameObjectsWithTag("AI");
         int length = Karts.Length + CPUKarts.Length;
         GameObject[] allTargets = new GameObject[length];
-        GameObject[] tempTargets = Karts.Concat(CPUKarts).ToArray();
-
-        allTargets = tempTargets;
+        allTargets = Karts.Concat(CPUKarts).ToArray();
 
         System.Collections.Generic.List<GameObject> targetsHit = new System.Collections.Generic.List<GameObject>();
 

@@ -197,32 +197,32 @@ public class Tips : MonoBehaviour {
 			
 
 			do {
-				oldno = (int) Random.Range(0,5);
+				oldno = Random.Range(0,5);
 
 				switch (oldno) {
 					
 				case 0:
-					oldyes = (int) Random.Range(0,skyTips.Length);
+					oldyes = Random.Range(0,skyTips.Length);
 					peoplesHero = skyTips[oldyes];
 					break;
 					
 				case 1:
-					oldyes = (int) Random.Range(0,graveTips.Length);
+					oldyes = Random.Range(0,graveTips.Length);
 					peoplesHero = graveTips[oldyes];
 					break;
 					
 				case 2:
-					oldyes = (int) Random.Range(0,caveTips.Length);
+					oldyes = Random.Range(0,caveTips.Length);
 					peoplesHero = caveTips[oldyes];
 					break;
 
 				case 3:
-					oldyes = (int) Random.Range(0,itemTips.Length);
+					oldyes = Random.Range(0,itemTips.Length);
 					peoplesHero = itemTips[oldyes];
 					break;
 					
 				case 4:
-					oldyes = (int) Random.Range(0,generalTips.Length);
+					oldyes = Random.Range(0,generalTips.Length);
 					peoplesHero = generalTips[oldyes];
 					break;
 				default:
