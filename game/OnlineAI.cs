@@ -140,15 +140,15 @@ public class OnlineAI : MonoBehaviour
 
         aiEnemies = GameObject.FindGameObjectsWithTag("AI");
         playerEnemies = GameObject.FindGameObjectsWithTag("Kart");
-        GameObject[] Gos = new GameObject[aiEnemies.Length + playerEnemies.Length];
+        GameObject[] combinedEnemies = new GameObject[aiEnemies.Length + playerEnemies.Length];
 
-        aiEnemies.CopyTo(Gos, 0);
-        playerEnemies.CopyTo(Gos, aiEnemies.Length);
+        aiEnemies.CopyTo(combinedEnemies, 0);
+        playerEnemies.CopyTo(combinedEnemies, aiEnemies.Length);
 
         enemies = new List<GameObject>();
-        for (int i = 0; i < Gos.Length; i++)
+        for (int i = 0; i < combinedEnemies.Length; i++)
         {
-            enemies.Add(Gos[i]);
+            enemies.Add(combinedEnemies[i]);
         }
 
     }
@@ -790,8 +790,7 @@ public class OnlineAI : MonoBehaviour
 
     void respawn()
     {
-        GameObject[] itemSpawns = itemSpawnList.ToArray();
-        int random = UnityEngine.Random.Range(0, itemSpawns.Length);
+        int random = UnityEngine.Random.Range(0, itemSpawnList.Count);
         GameObject respawnSpawn = itemSpawnList[random];
         respawnPosition = respawnSpawn.transform.position;
         hits = 3;
@@ -1065,9 +1064,9 @@ public class OnlineAI : MonoBehaviour
                 rocket.name = "Rocket";
                 break;
             case Item.RangARang:
-                rocket = (GameObject)Instantiate(RangARang, SpawnPoint.transform.position, SpawnPoint.transform.rotation);
-                rocket.GetComponent<RangARang>().Initialize(gameObject, itemTier);
-                rocket.name = "RangARang";
+                GameObject rang = (GameObject)Instantiate(RangARang, SpawnPoint.transform.position, SpawnPoint.transform.rotation);
+                rang.GetComponent<RangARang>().Initialize(gameObject, itemTier);
+                rang.name = "RangARang";
                 break;
         }
 
