@@ -1,4 +1,4 @@
-// Items (jobs J20-J36): the player's pre-selected weapon and found pickups, each item reaching an AI kart, the item
+// Items: the player's pre-selected weapon and found pickups, each item reaching an AI kart, the item
 // boxes, leaves and bank; then the rules of KartItemsController and ItemSpawner. An offline race on the Skyscraper
 // stage; the AI karts are held still (speed 0, unarmed) so that only the player's items act.
 using UnityEngine;
@@ -61,7 +61,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J20_PreselectedWeaponFiresThenCoolsDownOnTheRing ()
+	public void PreselectedWeaponFiresThenCoolsDownOnTheRing ()
 	{
 		Host host = Race("Item_BoomBang");
 		host.Do("tap Use Preselected Weapon");
@@ -75,7 +75,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J20_FoundPickupIsUsedOnce ()
+	public void FoundPickupIsUsedOnce ()
 	{
 		Host host = Race("Item_Shield");
 		Play.Get<ItemSpawner>("ItemSpawner2").currentItem = Item.Rocket;
@@ -90,7 +90,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J21_RocketExplodesOnAIKart ()
+	public void RocketExplodesOnAIKart ()
 	{
 		Host host = Play.OfflineRace(item: "Item_BoomBang");
 		RacingAI ai = Target(new Vector3(0f, 0f, 100f));
@@ -102,7 +102,7 @@ public class ItemTests
 	// The boomerang bends: an AI kart 21.6 units left and 63.3 ahead, where its curve passes half way when it finds no
 	// target, is hit.
 	[Fact]
-	public void J22_RangARangHitsAIKartOnItsCurve ()
+	public void RangARangHitsAIKartOnItsCurve ()
 	{
 		Host host = Play.OfflineRace(item: "Item_RangARang");
 		RacingAI ai = Target(new Vector3(-21.6f, 0f, 63.3f));
@@ -112,7 +112,7 @@ public class ItemTests
 
 	// An AI kart in the fan off to the right, away from the untargeted curve: the boomerang homes on it.
 	[Fact]
-	public void J22_RangARangHomesOnAIKartItFound ()
+	public void RangARangHomesOnAIKartItFound ()
 	{
 		Host host = Play.OfflineRace(item: "Item_RangARang");
 		RacingAI ai = Target(new Vector3(20f, 0f, 60f));
@@ -121,7 +121,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J23_CaltropsHitAndSlowAIKartDrivingOverThem ()
+	public void CaltropsHitAndSlowAIKartDrivingOverThem ()
 	{
 		Host host = Play.OfflineRace(item: "Item_Caltrops");
 		RacingAI ai = Target(new Vector3(0f, 0f, 60f), true);
@@ -133,7 +133,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J24_GravityMineDetonatesNearAIKart ()
+	public void GravityMineDetonatesNearAIKart ()
 	{
 		Host host = Play.OfflineRace(item: "Item_GravityMine");
 		RacingAI ai = Target(new Vector3(0f, 0f, -20f));
@@ -147,7 +147,7 @@ public class ItemTests
 	// A mine another racer left beside a hovering kart forces it back to kart mode and roots it: the player's input is
 	// ignored until the root time is over.
 	[Fact]
-	public void J24_GravityMineGroundsAndRootsHoveringKart ()
+	public void GravityMineGroundsAndRootsHoveringKart ()
 	{
 		Host host = Race("Item_BoomBang");
 		host.Do("tap Toggle Kart Mode", "wait 1.5");
@@ -163,7 +163,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J25_ShieldHitsAIKartItTouchesOnce ()
+	public void ShieldHitsAIKartItTouchesOnce ()
 	{
 		Host host = Play.OfflineRace(item: "Item_Shield");
 		RacingAI ai = Target(new Vector3(0f, 0f, 30f));
@@ -175,7 +175,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J26_HammerHitsAIKartInFront ()
+	public void HammerHitsAIKartInFront ()
 	{
 		Host host = Play.OfflineRace(item: "Item_Hammer");
 		RacingAI ai = Target(new Vector3(0f, 0f, 10f));
@@ -186,7 +186,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J27_FlamethrowerBurnsAIKartInFront ()
+	public void FlamethrowerBurnsAIKartInFront ()
 	{
 		Host host = Play.OfflineRace(item: "Item_Flamethrower");
 		RacingAI ai = Target(new Vector3(0f, 0f, 8f));
@@ -198,7 +198,7 @@ public class ItemTests
 	// The rain falls 124.6 units ahead (100 + range / 4) once the 3 s to aim it are over; the kart faces away from the
 	// pool, whose air would hold it up.
 	[Fact]
-	public void J28_AcidRainHitsAIKartUnderItAgainAndAgain ()
+	public void AcidRainHitsAIKartUnderItAgainAndAgain ()
 	{
 		Host host = Play.OfflineRace(item: "Item_AcidRain");
 		Player.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
@@ -213,7 +213,7 @@ public class ItemTests
 
 	// Held left, the aim turns 60 degrees, as far as it goes: the rain falls there.
 	[Fact]
-	public void J28_AcidRainFallsWhereThePlayerAims ()
+	public void AcidRainFallsWhereThePlayerAims ()
 	{
 		Host host = Play.OfflineRace(item: "Item_AcidRain");
 		Player.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
@@ -223,7 +223,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J29_ChainLightningBouncesToNextAIKart ()
+	public void ChainLightningBouncesToNextAIKart ()
 	{
 		Host host = Play.OfflineRace(item: "Item_ChainLightning");
 		RacingAI first = Target(new Vector3(0f, 0f, 40f));
@@ -237,7 +237,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J30_FreezeBlastSlowsAIKartForAWhile ()
+	public void FreezeBlastSlowsAIKartForAWhile ()
 	{
 		Host host = Play.OfflineRace(item: "Item_FreezeBlast");
 		RacingAI ai = Target(new Vector3(0f, 0f, 20f), true);
@@ -252,7 +252,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J31_ItemPulseClearsOthersHeldItems ()
+	public void ItemPulseClearsOthersHeldItems ()
 	{
 		Host host = Play.OfflineRace(item: "Item_ItemPulse");
 		RacingAI ai = Target(new Vector3(0f, 0f, 40f));
@@ -268,7 +268,7 @@ public class ItemTests
 
 	// Offline nobody's screen is covered: RacingAI.aiVision reads affectAILeafScreen for the tier's time.
 	[Fact]
-	public void J32_LeafScreenBlindsAIForFiveSeconds ()
+	public void LeafScreenBlindsAIForFiveSeconds ()
 	{
 		Host host = Race("Item_LeafScreen");
 		host.Do("tap Use Preselected Weapon", "wait 4.5");
@@ -278,7 +278,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J33_IllusoryHidesKartForFiveSeconds ()
+	public void IllusoryHidesKartForFiveSeconds ()
 	{
 		Host host = Race("Item_IllusoryTrap");
 		Renderer body = Player.GetComponentInChildren<Renderer>();
@@ -292,7 +292,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J34_SpeedBoostPushesKartForward ()
+	public void SpeedBoostPushesKartForward ()
 	{
 		Host host = Race("Item_SpeedBoost");
 		float z = Player.transform.position.z;
@@ -303,7 +303,7 @@ public class ItemTests
 	}
 
 	[Fact]
-	public void J35_ItemBoxesGiveItemsAndFillAgain ()
+	public void ItemBoxesGiveItemsAndFillAgain ()
 	{
 		Host host = Race("Item_BoomBang");
 		ItemSpawner box = Play.Get<ItemSpawner>("ItemSpawner2");
@@ -393,7 +393,7 @@ public class ItemTests
 	// Three leaves (one from the leaf box, two lying about: an AI kart took the third), then banked: 300 points, Tier 2,
 	// and the weapon's cooldown over at once.
 	[Fact]
-	public void J36_LeavesBankedIntoPointsAndNextTier ()
+	public void LeavesBankedIntoPointsAndNextTier ()
 	{
 		Host host = Race("Item_BoomBang");
 		KartStatus status = Player.GetComponent<KartStatus>();

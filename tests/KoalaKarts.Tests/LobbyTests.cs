@@ -1,4 +1,4 @@
-// The online lobby and loadout with two players of one process (jobs J9-J13), the TAKEN rule and the lobby's name check.
+// The online lobby and loadout with two players of one process, the TAKEN rule and the lobby's name check.
 // Each test names its own room: the master server's host list is one for the whole process.
 using UnityEngine;
 using Xunit;
@@ -47,7 +47,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void J9_HostServerAndStartSmallGame ()
+	public void HostServerAndStartSmallGame ()
 	{
 		Host host = Lobby("Hosting", "Graveyard");
 		Assert.True(host.Shows("2 player(s) connected to server \"Hosting\"\n\nStage: Eucalyptus Bluff Resting Grounds\nCurrent Players:\nHosty\nGuest"));
@@ -60,7 +60,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void J10_JoinServer ()
+	public void JoinServer ()
 	{
 		Host host = Hosting("Joining");
 		Picking(host, "Joining");
@@ -75,7 +75,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void J11_LeaveLobby ()
+	public void LeaveLobby ()
 	{
 		Host host = Lobby("Leaving");
 		host.Do("peer 2", "click Online_Back", "frames 2");
@@ -89,7 +89,7 @@ public class LobbyTests
 	// The chosen weapon's light alone is lit. The host's choices reach the guest before the guest chose: its own places
 	// stay in the lists, unchosen.
 	[Fact]
-	public void J12_OnlineLoadoutReachesBothPlayers ()
+	public void OnlineLoadoutReachesBothPlayers ()
 	{
 		Host host = Loadout("Loadout");
 		Choose(host, 1, "Kathy", "Buggy", "Item_BoomBang");
@@ -109,7 +109,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void J13_HostStartsOnlineRaceWhenAllChose ()
+	public void HostStartsOnlineRaceWhenAllChose ()
 	{
 		Host host = Loadout("Starting", "Cave");
 		Choose(host, 1, "Kathy", "Buggy", "Item_BoomBang");
@@ -123,7 +123,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void J13_DisconnectDialogAndLostClients ()
+	public void DisconnectDialogAndLostClients ()
 	{
 		Host host = Loadout("Quitting");
 		host.Do("press Disconnect");

@@ -1,4 +1,4 @@
-// The offline menus of MenuScreens (jobs J1-J8), and the menus' layout on another screen size.
+// The offline menus of MenuScreens, and the menus' layout on another screen size.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -33,7 +33,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J1_TitleAndModeNavigation ()
+	public void TitleAndModeNavigation ()
 	{
 		Host host = Through("Start_Tire");
 		Assert.Equal("SPCamera", Cams(host));
@@ -49,7 +49,7 @@ public class MenuTests
 	[Theory]
 	[InlineData("Start_Help")]
 	[InlineData("Start_Credits_Leaf")]
-	public void J2_HelpAndCreditsOverlays (string button)
+	public void HelpAndCreditsOverlays (string button)
 	{
 		Host host = Through(button);
 		Assert.True(host.Shows("Close Window"));
@@ -62,7 +62,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J3_QuitDialog ()
+	public void QuitDialog ()
 	{
 		Host host = Through();
 		host.Do("press Quit Game");
@@ -75,7 +75,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J4_CharacterSelect ()
+	public void CharacterSelect ()
 	{
 		Host host = Through("Start_Play", "SP_Single", "Char_Next");
 		Assert.Equal("CharCamera", Cams(host));
@@ -92,7 +92,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J5_KartSelect ()
+	public void KartSelect ()
 	{
 		Host host = Through("Start_Play", "SP_Single", "Greg", "Char_Next", "LowTank");
 		Assert.Equal(KartStyle.LowTank, Data().offlineKartBuild);
@@ -103,7 +103,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J6_WeaponSelect ()
+	public void WeaponSelect ()
 	{
 		Host host = Through("Start_Play", "SP_Single", "Greg", "Char_Next", "LowTank", "Kart_Next", "Item_GravityMine");
 		Assert.Equal(Item.Mine, Data().offlineTieredItem);
@@ -115,7 +115,7 @@ public class MenuTests
 
 	// The stage boxes keep the inspector's style: no new style and texture at each GUI call.
 	[Fact]
-	public void J7_StageSelectLaunchesRace ()
+	public void StageSelectLaunchesRace ()
 	{
 		Host host = Through("Start_Play", "SP_Single", "Greg", "Char_Next", "LowTank", "Kart_Next", "Item_Hammer", "Item_Next", "Stage_Graveyard");
 		Assert.True(host.Shows("Eucalyptus Bluff Resting Grounds"));
@@ -129,7 +129,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void J8_TipsRotateAndDotsDrum ()
+	public void TipsRotateAndDotsDrum ()
 	{
 		Host host = Through("Start_Play", "SP_Multi", "Online_Host");
 		host.Do("type PlayerName Hosty", "type ServerName Tips", "press Create Server");

@@ -1,4 +1,4 @@
-// The online race (jobs J44-J48, J50, issue 7's Cave headlights) and OnlineKartStatus's rules, played by two or three
+// The online race (the Cave's headlights included) and OnlineKartStatus's rules, played by two or three
 // players of one process: Hosty (player 1 of the process, online player number 0) and Guest (player 2, number 1), and
 // Third (player 3, number 2) when asked for.
 using System.Linq;
@@ -84,7 +84,7 @@ static class Online
 public class OnlineRaceTests
 {
 	[Fact]
-	public void J44_CountdownOnceTheHostIsThere_KartsStart_LastKartWins ()
+	public void CountdownOnceTheHostIsThere_KartsStart_LastKartWins ()
 	{
 		Host host = Online.Race();
 		host.Do("frames 1");
@@ -100,7 +100,7 @@ public class OnlineRaceTests
 
 	// Hosty (Kathy) starts at player 0's start point facing along its 90 degrees' turn, +x.
 	[Fact]
-	public void J44_KartFacesItsStartRotation ()
+	public void KartFacesItsStartRotation ()
 	{
 		Host host = Online.Race();
 		host.Do("frames 1");
@@ -108,7 +108,7 @@ public class OnlineRaceTests
 	}
 
 	[Fact]
-	public void J45_DrivingIsSeenOnTheOtherMachine ()
+	public void DrivingIsSeenOnTheOtherMachine ()
 	{
 		Host host = Online.Race();
 		host.Do("wait 6", "peer 2");
@@ -120,7 +120,7 @@ public class OnlineRaceTests
 
 	// Guest's kart runs into the second item spawner, which holds an acid rain (seed 1).
 	[Fact]
-	public void J46_PickupIsHeldAndUsedOnBothMachines ()
+	public void PickupIsHeldAndUsedOnBothMachines ()
 	{
 		Host host = Online.Race();
 		host.Do("frames 2");
@@ -133,7 +133,7 @@ public class OnlineRaceTests
 			GameObject.Find("AcidRain") != null), 1, 2);
 	}
 
-	// Issue 12: with three players the third item spawner holds a freeze blast (seed 1); the name the host sends must give
+	// With three players the third item spawner holds a freeze blast (seed 1); the name the host sends must give
 	// it back on every machine.
 	[Fact]
 	public void FreezeBlastBoxGivesTheGuestItsPickup_HeldAndUsedOnEveryMachine ()
@@ -163,7 +163,7 @@ public class OnlineRaceTests
 
 	// Guest's hammer, its tiered weapon, hits Hosty's kart put in front of it.
 	[Fact]
-	public void J47_HudShowsTheSameHitsOnBothMachines ()
+	public void HudShowsTheSameHitsOnBothMachines ()
 	{
 		Host host = Online.Race();
 		host.Do("wait 6", "peer 2");
@@ -178,7 +178,7 @@ public class OnlineRaceTests
 	}
 
 	[Fact]
-	public void J48_EscapePausesThatMachineOnly_DisconnectLeavesForTheMenu ()
+	public void EscapePausesThatMachineOnly_DisconnectLeavesForTheMenu ()
 	{
 		Host host = Online.Race();
 		host.Do("peer 2", "tap escape", "frames 1");
@@ -196,7 +196,7 @@ public class OnlineRaceTests
 
 	// With two players the game would end in the same frame, so a third one plays on.
 	[Fact]
-	public void J50_TheEliminatedPlayerAloneIsTold_ItsKartLeavesEveryMachine ()
+	public void TheEliminatedPlayerAloneIsTold_ItsKartLeavesEveryMachine ()
 	{
 		Host host = Online.Race(third: true);
 		host.Do("wait 6");
@@ -209,7 +209,7 @@ public class OnlineRaceTests
 	}
 
 	[Fact]
-	public void Issue7_OnlineCave_EachPlayersKartHasItsHeadlightOn ()
+	public void OnlineCave_EachPlayersKartHasItsHeadlightOn ()
 	{
 		Host host = Online.Race("Cave");
 		host.Do("frames 1");
@@ -219,7 +219,7 @@ public class OnlineRaceTests
 	}
 }
 
-// Issue 8's rules of OnlineKartStatus: every machine counts the same hits, lives, leaves and points.
+// The rules of OnlineKartStatus: every machine counts the same hits, lives, leaves and points.
 public class OnlineKartStatusTests
 {
 	// Hosty's acid rain, its tiered weapon, falls 124 units ahead of it once the 3 s to aim it are over, where Guest's
@@ -260,7 +260,7 @@ public class OnlineKartStatusTests
 	}
 }
 
-// The online AI kart (J49: no menu makes one today) in the countdown of an online race: the same scene object on each
+// The online AI kart (no menu makes one today) in the countdown of an online race: the same scene object on each
 // machine, so its NetworkView is the host's on both, armed with the players' item prefabs.
 public class OnlineAITests
 {

@@ -1,4 +1,4 @@
-// The offline race (jobs J14-J19, J37-J43) and the rules it rests on: KartStatus, pause, the blast line, the AI's flames
+// The offline race and the rules it rests on: KartStatus, pause, the blast line, the AI's flames
 // and weapon tiers.
 using System.Linq;
 using UnityEngine;
@@ -62,7 +62,7 @@ static class RaceKit
 public class OfflineRaceTests
 {
 	[Fact]
-	public void J14_CountdownThenTheChosenKartStarts ()
+	public void CountdownThenTheChosenKartStarts ()
 	{
 		Host host = RaceKit.Menus("Granny", "LowTank", "Stage_Cave");
 		Assert.True(RaceKit.Box(host, "5"));
@@ -84,7 +84,7 @@ public class OfflineRaceTests
 	}
 
 	[Fact]
-	public void J15_LastAIKartOut_YouWinAndTheWinLine ()
+	public void LastAIKartOut_YouWinAndTheWinLine ()
 	{
 		Host host = RaceKit.Calm();
 		for (int i = 1; i <= 5; i++) {
@@ -107,7 +107,7 @@ public class OfflineRaceTests
 	}
 
 	[Fact]
-	public void J16_AcceleratorDrivesTheKartAndSpinsItsWheels ()
+	public void AcceleratorDrivesTheKartAndSpinsItsWheels ()
 	{
 		Host host = RaceKit.Calm();
 		Vector3 start = RaceKit.Player.transform.position;
@@ -120,7 +120,7 @@ public class OfflineRaceTests
 	}
 
 	[Fact]
-	public void J17_ToggleIntoHoverPutsTheWheelsAwayAndBack ()
+	public void ToggleIntoHoverPutsTheWheelsAwayAndBack ()
 	{
 		Host host = RaceKit.Calm();
 		KartTransformation shape = RaceKit.Player.GetComponent<KartTransformation>();
@@ -138,7 +138,7 @@ public class OfflineRaceTests
 
 	// Hovering out of an AI kart's caltrops stops the kart for half a second (KartMotionController.Stop).
 	[Fact]
-	public void J17_HoveringOutOfCaltropsStopsTheKart ()
+	public void HoveringOutOfCaltropsStopsTheKart ()
 	{
 		Host host = RaceKit.Calm();
 		host.Do("tap Toggle Kart Mode", "wait 1.5", "hold Move Hoverkraft Forward", "wait 1");
@@ -152,7 +152,7 @@ public class OfflineRaceTests
 	}
 
 	[Fact]
-	public void J18_FallingBelowTheBlastLineCostsALifeAndPutsTheKartBack ()
+	public void FallingBelowTheBlastLineCostsALifeAndPutsTheKartBack ()
 	{
 		Host host = RaceKit.Calm();
 		Vector3 start = RaceKit.Player.transform.position;
@@ -166,7 +166,7 @@ public class OfflineRaceTests
 	}
 
 	[Fact]
-	public void J19_TheCameraFollowsBehindAndAbove ()
+	public void TheCameraFollowsBehindAndAbove ()
 	{
 		Host host = RaceKit.Calm();
 		host.Do("hold Accelerate", "hold Turn Kart 1", "wait 2");
@@ -178,7 +178,7 @@ public class OfflineRaceTests
 	}
 
 	[Fact]
-	public void J37_NineHitsTakeThreeLives_YouLoseAndTheLoseLine ()
+	public void NineHitsTakeThreeLives_YouLoseAndTheLoseLine ()
 	{
 		Host host = RaceKit.Calm();
 		Vector3 start = RaceKit.Player.transform.position;
@@ -197,7 +197,7 @@ public class OfflineRaceTests
 	}
 
 	[Fact]
-	public void J38_AIKartsRaceAndHitThePlayer ()
+	public void AIKartsRaceAndHitThePlayer ()
 	{
 		Host host = RaceKit.Menus();
 		host.Do("wait 4.9");
@@ -208,7 +208,7 @@ public class OfflineRaceTests
 	}
 
 	[Fact]
-	public void J39_HudShowsDamageLeavesAndWeapon ()
+	public void HudShowsDamageLeavesAndWeapon ()
 	{
 		Host host = RaceKit.Calm();
 		Assert.True(Play.HudOn("HP_3") && Play.HudOn("LivesHad_3") && Play.HudOn("Tiered_Rocket") && Play.HudOn("WTN_1"));
@@ -225,7 +225,7 @@ public class OfflineRaceTests
 	}
 
 	[Fact]
-	public void J40_PauseStopsTimeAndTheAI_ResumeGoesOn ()
+	public void PauseStopsTimeAndTheAI_ResumeGoesOn ()
 	{
 		Host host = Play.OfflineRace();
 		host.Do("tap Pause", "frames 1");
@@ -242,7 +242,7 @@ public class OfflineRaceTests
 	}
 
 	[Fact]
-	public void J41_DrivingIntoThePoolTurnsTheCameraUnderwater ()
+	public void DrivingIntoThePoolTurnsTheCameraUnderwater ()
 	{
 		Host host = RaceKit.Calm();
 		Assert.False(GameObject.Find("WaterOverlay") != null);
@@ -255,7 +255,7 @@ public class OfflineRaceTests
 	}
 
 	[Fact]
-	public void J42_TheBankTravelsItsWayPoints ()
+	public void TheBankTravelsItsWayPoints ()
 	{
 		Host host = RaceKit.Calm();
 		Vector3 bank = GameObject.Find("Bank").transform.position;
@@ -264,7 +264,7 @@ public class OfflineRaceTests
 	}
 
 	[Fact]
-	public void J43_TutorialPromptsFollowEachKeyInTurn ()
+	public void TutorialPromptsFollowEachKeyInTurn ()
 	{
 		Host host = new Host();
 		host.Do("load Tutorial", "frames 1");
@@ -283,7 +283,7 @@ public class OfflineRaceTests
 }
 
 // The rules under the race: KartStatus's leaves, bank, points and tiers, the blast line's Tutorial case, pause by key,
-// and the AI's flames and tiers (issue 7).
+// and the AI's flames and tiers.
 public class RaceRuleTests
 {
 	[Fact]
