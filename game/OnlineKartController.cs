@@ -239,7 +239,9 @@ public class OnlineKartController : MonoBehaviour {
 			}
 		} 
 		else{
+			syncEndPosition = transform.position;
 			SyncedMovement();
+			syncStartPosition = transform.position;
 
 			// Play the animation the owner last reported
 			if (lastAnimation != currentAnimation) {

@@ -113,8 +113,11 @@ public class OnlineRaceTests
 		Host host = Online.Race();
 		host.Do("wait 6", "peer 2");
 		Vector3 start = Online.Kart(1).transform.position;
-		host.Do("hold Accelerate", "hold Turn Kart", "wait 1", "peer 1");
+		host.Do("hold Accelerate", "hold Turn Kart", "wait 1");
+		Vector3 facing = Online.Kart(1).transform.forward;
+		host.Do("peer 1");
 		Assert.True(Vector3.Distance(Online.Kart(1).transform.position, start) > 10f);
+		Assert.True(Vector3.Angle(Online.Kart(1).transform.forward, facing) < 5f);
 		Assert.Equal("LowTank_NormalTurn_Right", Online.Kart(1).GetComponentInChildren<Animation>().playingClip);
 	}
 
