@@ -198,9 +198,8 @@ static class Prefabs
 
 		if (online) {
 			NetworkView view = player.AddComponent<NetworkView>();
-			OnlineKartController controller = player.AddComponent<OnlineKartController>();
 			view.observed = player.transform;	// the other peers take the kart's position and rotation
-			controller.Explosion = items.Explosion;
+			player.AddComponent<OnlineKartController>().Explosion = items.Explosion;
 			player.AddComponent<OnlineKartStatus>().character = characters[c];
 			Arm(player.AddComponent<OnlineKartItemsController>(), items, spawn, mine, flame);
 			Faces(player.AddComponent<OnlineKartGUIController>());
